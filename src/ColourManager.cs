@@ -128,11 +128,11 @@ public class ColourManager : MonoBehaviour
             // Any other remote pattern name serves as both the colour key and the pattern key, and
             // the paintType property is compared with the Gold and Silver values.
             getColour = (string)Extensions.GetPhotonView(target).owner.customProperties["pattern"];
-            if ((int)Extensions.GetPhotonView(target).owner.customProperties["paintType"] == (int)PT.Gold)
+            if ((int)Extensions.GetPhotonView(target).owner.customProperties["paintType"] == (int)PaintType.gold)
             {
                 goldPaint = true;
             }
-            else if ((int)Extensions.GetPhotonView(target).owner.customProperties["paintType"] == (int)PT.Silver)
+            else if ((int)Extensions.GetPhotonView(target).owner.customProperties["paintType"] == (int)PaintType.silver)
             {
                 silverPaint = true;
             }

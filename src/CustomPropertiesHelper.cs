@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using ExitGames.Client.Photon;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 /// <summary>
 /// Persistent singleton that mirrors the local player's car setup and state into Photon player

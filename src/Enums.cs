@@ -43,7 +43,8 @@ public enum ModeType : byte
 
 public enum MapSelection : byte
 {
-    CityMap
+    CityMap,
+    FOGArena
 }
 
 public enum PhotonLogLevel

@@ -32,7 +32,7 @@ public class FirstTimeMenu : MonoBehaviour
         }
         else
         {
-            PhotonConnection.Instance.RefreshConection();
+            PhotonConnection.Instance.RefreshServer();
             MainUIControler.Instance.OpenError("Not Connected", "Attempting to reconnect. Please check your network settings");
             MainUIControler.Instance.GoToLanding();
         }

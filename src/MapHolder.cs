@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using RepositionSys;
 using System;
 
 public class MapHolder : MonoBehaviour {

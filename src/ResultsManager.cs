@@ -9,7 +9,6 @@
  */
 using UnityEngine;
 using GooglePlayGames.BasicApi;
-using MoreGamers;
 using System.Linq;
 
 public class ResultsManager : MonoBehaviour {
@@ -52,7 +51,7 @@ public class ResultsManager : MonoBehaviour {
 
 
     //Logic Functions
-    public void NewResultsScreen(BaseMode gameMode, bool zombiesWin, bool hostZombie, bool taggedZombie, int playersTaggedByUs)
+    public void NewResultsScreen(BaseMode gameMode, bool zombiesWin = false, bool hostZombie = false, bool taggedZombie = false, int playersTaggedByUs = 0)
     {
         BuyingTile = 0;
         TargetArrow.Instance.RemoveTarget();

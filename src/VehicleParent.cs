@@ -331,3 +331,464 @@ public class SaveGame
 		}
 	}
 }
+
+/// <summary>
+/// The car controller on the root of each vehicle prefab (with its Rigidbody). Input comes from the
+/// touch buttons (GasPedalOn/Off, BrakePedalOn/Off, LeftOn/Off, RightOn/Off, BoostOn/Off, through
+/// GameUIControlScript) and, unless mobile is set, from the keyboard axes and buttons whose names
+/// ControlScript keeps in its statics. The controller sets what the physics engine acts on: the
+/// motor torque, brake torque and steer angle of each wheel, and the boost and air-control forces on
+/// the body. It reads back the body's velocity and the wheels' ground contact for the speeds and
+/// ground state that the HUD and the wheels show.
+/// Gears: with autoShift the gear follows the speed, braking at (or near) rest selects reverse, in
+/// which the brake pedal drives backwards and the gas pedal brakes, and gas at rest selects first
+/// gear again. Without autoShift the shift buttons pick the gear and the brake pedal only brakes.
+/// The upgrade levels (1 and up) bought for the equipped car raise its torque, brakes, steering and
+/// top speed by upgradeStep a level.
+/// </summary>
+public class VehicleParent : MonoBehaviour
+{
+	/// <summary>
+	/// Touch controls only: the keyboard is not read. It holds for every vehicle.
+	/// </summary>
+	public static bool mobile = false;
+
+	[SerializeField]
+	Vehicles thisVehicle;
+	public Vehicles getthisVehicle
+	{
+		get { return thisVehicle; }
+	}
+
+	[HideInInspector]
+	public HornScript TheHorn;
+
+	/// <summary>
+	/// The wheels, found among the children when the car wakes.
+	/// </summary>
+	[HideInInspector]
+	public CarWheelColScript[] wheels;
+	/// <summary>
+	/// Bikes and boards: the wheels stand in one line.
+	/// </summary>
+	public bool singleAxle;
+
+	// Engine, brakes and steering at upgrade level 1
+	public float motorTorque = 100;
+	public float brakeTorque = 100;
+	public float handbrakeTorque = 200;
+	public float maxSteerAngle = 30;
+	/// <summary>
+	/// Degrees a second the steered wheels turn towards the steering input.
+	/// </summary>
+	public float steerSpeed = 150;
+	/// <summary>
+	/// Top speed in metres a second; each gear reaches its share of it.
+	/// </summary>
+	public float topSpeed = 40;
+	public int gears = 5;
+	public float upgradeStep = 0.1f;
+	/// <summary>
+	/// Turning acceleration in the air from the flip and roll axes.
+	/// </summary>
+	public float airControl = 3;
+	/// <summary>
+	/// Height the car is lifted by Reset.
+	/// </summary>
+	public float resetHeight = 2;
+
+	// Boost
+	/// <summary>
+	/// The tank, from empty (0) to full (1).
+	/// </summary>
+	public float boost = 1;
+	/// <summary>
+	/// Tenths of the tank a second used while boosting, and refilled while not.
+	/// </summary>
+	public float boostBurnRate = 2;
+	public float boostFillRate = 0.5f;
+	/// <summary>
+	/// Scales boostForce, the acceleration a full boost gives along the car's heading.
+	/// </summary>
+	public float boostPower = 0.5f;
+	public float boostForce = 20;
+	/// <summary>
+	/// The boost pack, an int of BoostType (ControlScript sets both).
+	/// </summary>
+	[HideInInspector]
+	public int boostType;
+	[HideInInspector]
+	public bool boosting;
+
+	[HideInInspector]
+	public bool autoShift = true;
+	/// <summary>
+	/// -1 is reverse, then 1 up to gears.
+	/// </summary>
+	[HideInInspector]
+	public int gear = 1;
+	[HideInInspector]
+	public bool ignition;
+
+	// Input as the wheels read it
+	/// <summary>
+	/// The throttle pedal, 0 to 1.
+	/// </summary>
+	[HideInInspector]
+	public float accelInput;
+	/// <summary>
+	/// The throttle going to the driven wheels in the current gear, 0 to 1.
+	/// </summary>
+	[HideInInspector]
+	public float drive;
+	/// <summary>
+	/// The throttle smoothed over a few steps, negative in reverse.
+	/// </summary>
+	[HideInInspector]
+	public float accelConstant;
+	[HideInInspector]
+	public float brakeInput;
+	[HideInInspector]
+	public float steerInput;
+	[HideInInspector]
+	public bool ebrakeButton;
+	/// <summary>
+	/// Brake strength from the brakes upgrade (1 at level 1).
+	/// </summary>
+	[HideInInspector]
+	public float brake = 1;
+	/// <summary>
+	/// Wheelspin forced on the driven wheels: a burnout (gas with the handbrake held at rest).
+	/// </summary>
+	[HideInInspector]
+	public float slip;
+
+	// State read by the HUD and the wheels
+	/// <summary>
+	/// Speeds in metres a second along the ground frame (norm), relative to the ground under the car.
+	/// </summary>
+	[HideInInspector]
+	public float forwardSpeed;
+	[HideInInspector]
+	public float sideSpeed;
+	[HideInInspector]
+	public float velMag;
+	[HideInInspector]
+	public bool oneGrounded;
+	[HideInInspector]
+	public bool inWater;
+	/// <summary>
+	/// Set after the car fell off the map and was put back (ControlScript); Reset clears it.
+	/// </summary>
+	[HideInInspector]
+	public bool crashing;
+	/// <summary>
+	/// The car's heading laid on the ground under it: forward along the ground, up along its normal.
+	/// </summary>
+	[HideInInspector]
+	public Transform norm;
+	/// <summary>
+	/// Velocity of what the car stands on (a moving body), zero on still ground.
+	/// </summary>
+	[HideInInspector]
+	public Vector3 otherVelocity;
+	/// <summary>
+	/// Milliseconds of game time since the car spawned or was reset.
+	/// </summary>
+	[HideInInspector]
+	public float spawnTime;
+	public float volumeFactor = 1;
+
+	bool _gasPedal, _brakePedal, _left, _right, _boostButton, _boostKey;
+	float _accelFactor = 1, _speedFactor = 1, _steerFactor = 1;
+	float _steerAngle;
+	Rigidbody _rigidbody;
+
+	void Awake()
+	{
+		_rigidbody = GetComponent<Rigidbody>();
+		TheHorn = GetComponent<HornScript>();
+		wheels = GetComponentsInChildren<CarWheelColScript>();
+
+		if (!norm)
+		{
+			norm = new GameObject("Norm").transform;
+			norm.parent = transform;
+		}
+		norm.position = transform.position;
+		norm.rotation = transform.rotation;
+	}
+
+	void Start()
+	{
+		// Another player's car in an online match is driven by its owner; this copy only follows.
+		if (tag != "PlayerCar" && ControlScript.Instance.multiPlayer)
+		{
+			enabled = false;
+			return;
+		}
+
+		// The upgrades are the equipped car's, so a mode's own vehicle of another kind drives at
+		// level 1.
+		Car equipped = ControlScript.Instance.carData.GetCarFromID(SaveGameHandler.instance.GetEquippedVehicle());
+		if (equipped.GetVehicleType == thisVehicle)
+		{
+			CarInfo info = SaveGameHandler.instance.GetCar();
+			_accelFactor = 1 + upgradeStep * (info.acceleration - 1);
+			brake = 1 + upgradeStep * (info.brakes - 1);
+			_steerFactor = 1 + upgradeStep * (info.handling - 1);
+			_speedFactor = 1 + upgradeStep * (info.topSpeed - 1);
+		}
+	}
+
+	void OnEnable()
+	{
+		ignition = true;
+	}
+
+	void OnDisable()
+	{
+		// The driver lets go while the car is not controlled (a spin, a remote copy).
+		ignition = false;
+		boosting = false;
+		for (int i = 0; i < wheels.Length; i++)
+		{
+			wheels[i].wheelCol.motorTorque = 0;
+			wheels[i].wheelCol.brakeTorque = 0;
+		}
+	}
+
+	#region Touch input
+	public void GasPedalOn()
+	{
+		_gasPedal = true;
+	}
+	public void GasPedalOff()
+	{
+		_gasPedal = false;
+	}
+	public void BrakePedalOn()
+	{
+		_brakePedal = true;
+	}
+	public void BrakePedalOff()
+	{
+		_brakePedal = false;
+	}
+	public void LeftOn()
+	{
+		_left = true;
+	}
+	public void LeftOff()
+	{
+		_left = false;
+	}
+	public void RightOn()
+	{
+		_right = true;
+	}
+	public void RightOff()
+	{
+		_right = false;
+	}
+	public void BoostOn()
+	{
+		_boostButton = true;
+	}
+	public void BoostOff()
+	{
+		_boostButton = false;
+	}
+	#endregion
+
+	void Update()
+	{
+		spawnTime += ControlScript.delta;
+
+		if (mobile)
+			return;
+
+		if (!autoShift)
+		{
+			if (Input.GetButtonDown(ControlScript.upShiftButtonStatic))
+				gear = gear == -1 ? 1 : Mathf.Min(gear + 1, gears);
+			if (Input.GetButtonDown(ControlScript.downShiftButtonStatic))
+				gear = gear == 1 ? -1 : Mathf.Max(gear - 1, -1);
+		}
+
+		if (Input.GetButtonDown(ControlScript.resetButtonStatic))
+			Reset();
+	}
+
+	void FixedUpdate()
+	{
+		ReadGround();
+		ReadInput();
+
+		// Gears
+		if (autoShift)
+		{
+			if (gear == -1)
+			{
+				if (accelInput > 0 && forwardSpeed > -1)
+					gear = 1;
+			}
+			else if (brakeInput > 0 && accelInput == 0 && forwardSpeed < 1)
+			{
+				gear = -1;
+			}
+
+			if (gear > 0)
+				gear = Mathf.Clamp(1 + (int)(Mathf.Max(0, forwardSpeed) / (topSpeed * _speedFactor) * gears), 1, gears);
+		}
+
+		// In automatic reverse the pedals swap: brake drives backwards, gas brakes.
+		float brakePedal;
+		if (autoShift && gear == -1)
+		{
+			drive = brakeInput;
+			brakePedal = accelInput;
+		}
+		else
+		{
+			drive = accelInput;
+			brakePedal = brakeInput;
+		}
+		// The engine pulls until the car reaches the top speed of its gear (reverse as first).
+		float gearTopSpeed = topSpeed * _speedFactor * Mathf.Abs(gear) / gears;
+		float torque = Mathf.Abs(forwardSpeed) < gearTopSpeed ? motorTorque * _accelFactor * drive * Mathf.Sign(gear) : 0;
+
+		accelConstant = Mathf.Lerp(accelConstant, drive * Mathf.Sign(gear), 0.1f * ControlScript.fixedDelta);
+
+		slip = (ebrakeButton && accelInput > 0 && Mathf.Abs(forwardSpeed) < 2) ? 10 * accelInput : 0;
+
+		_steerAngle = Mathf.MoveTowards(_steerAngle, steerInput * maxSteerAngle * _steerFactor, steerSpeed * Time.fixedDeltaTime);
+
+		for (int i = 0; i < wheels.Length; i++)
+		{
+			WheelCollider wheelCol = wheels[i].wheelCol;
+
+			wheelCol.motorTorque = wheels[i].driven ? torque : 0;
+			wheelCol.brakeTorque = brakeTorque * brake * brakePedal;
+			if (ebrakeButton && wheels[i].ebrake)
+				wheelCol.brakeTorque = Mathf.Max(wheelCol.brakeTorque, handbrakeTorque * brake);
+			wheelCol.steerAngle = wheels[i].steered ? _steerAngle : 0;
+		}
+
+		// Boost: the tank burns while the button is held and refills while it is not.
+		boosting = (_boostButton || _boostKey) && boost > 0;
+		if (boosting)
+		{
+			boost = Mathf.Max(0, boost - boostBurnRate * 0.1f * Time.fixedDeltaTime);
+			_rigidbody.AddForce(norm.forward * boostForce * boostPower, ForceMode.Acceleration);
+		}
+		else
+		{
+			boost = Mathf.Min(1, boost + boostFillRate * 0.1f * Time.fixedDeltaTime);
+		}
+
+		// Flip and roll the car in the air.
+		if (!oneGrounded && !mobile)
+			_rigidbody.AddRelativeTorque(new Vector3(Input.GetAxis(ControlScript.flipAxisStatic), 0, -Input.GetAxis(ControlScript.rollAxisStatic)) * airControl, ForceMode.Acceleration);
+	}
+
+	/// <summary>
+	/// Ground contact of the wheels, the ground frame norm, and the speeds in it.
+	/// </summary>
+	void ReadGround()
+	{
+		oneGrounded = false;
+		otherVelocity = Vector3.zero;
+		Vector3 groundNormal = Vector3.zero;
+
+		for (int i = 0; i < wheels.Length; i++)
+		{
+			WheelHit hit;
+			if (wheels[i].wheelCol.GetGroundHit(out hit))
+			{
+				oneGrounded = true;
+				groundNormal += hit.normal;
+				if (hit.collider.attachedRigidbody)
+					otherVelocity = hit.collider.attachedRigidbody.velocity;
+			}
+		}
+
+		Vector3 up = oneGrounded ? groundNormal.normalized : transform.up;
+		Vector3 forward = transform.forward - up * Vector3.Dot(transform.forward, up);
+
+		norm.position = transform.position;
+		norm.rotation = forward.sqrMagnitude > 0.0001f ? Quaternion.LookRotation(forward, up) : transform.rotation;
+
+		Vector3 localVelocity = norm.InverseTransformDirection(_rigidbody.velocity - otherVelocity);
+		forwardSpeed = localVelocity.z;
+		sideSpeed = localVelocity.x;
+		velMag = _rigidbody.velocity.magnitude;
+	}
+
+	/// <summary>
+	/// The touch buttons, and the keyboard unless mobile: the larger input counts.
+	/// </summary>
+	void ReadInput()
+	{
+		accelInput = _gasPedal ? 1 : 0;
+		brakeInput = _brakePedal ? 1 : 0;
+		steerInput = (_right ? 1 : 0) - (_left ? 1 : 0);
+		ebrakeButton = false;
+		_boostKey = false;
+
+		if (!mobile)
+		{
+			// "Accel" drives forward when positive and brakes when negative; "Gas" and "Brake" are
+			// the pedals on their own axes.
+			float accel = Input.GetAxis(ControlScript.accelAxisStatic);
+			accelInput = Mathf.Max(accelInput, Mathf.Max(accel, Input.GetAxis(ControlScript.gasAxisStatic)));
+			brakeInput = Mathf.Max(brakeInput, Mathf.Max(-accel, Input.GetAxis(ControlScript.brakeAxisStatic)));
+			steerInput = Mathf.Clamp(steerInput + Input.GetAxis(ControlScript.steerAxisStatic), -1, 1);
+			ebrakeButton = Input.GetButton(ControlScript.ebrakeButtonStatic);
+			_boostKey = Input.GetButton(ControlScript.boostButtonStatic);
+		}
+	}
+
+	/// <summary>
+	/// Puts the car back on its wheels where it is: lifted a little, upright with its heading,
+	/// stopped, in first gear.
+	/// </summary>
+	public void Reset()
+	{
+		Vector3 heading = new Vector3(transform.forward.x, 0, transform.forward.z);
+		if (heading.sqrMagnitude < 0.0001f)
+			heading = Vector3.forward;
+
+		transform.position += Vector3.up * resetHeight;
+		transform.rotation = Quaternion.LookRotation(heading, Vector3.up);
+		_rigidbody.velocity = Vector3.zero;
+		_rigidbody.angularVelocity = Vector3.zero;
+
+		gear = 1;
+		accelConstant = 0;
+		spawnTime = 0;
+		crashing = false;
+	}
+
+	/// <summary>
+	/// Fires the car's gun (the tank's turret), if it has one.
+	/// </summary>
+	public void Fire()
+	{
+		AdamTurret turret = GetComponentInChildren<AdamTurret>();
+		if (turret)
+			turret.Fire();
+	}
+
+	void OnTriggerEnter(Collider other)
+	{
+		if (other.tag == "Water")
+			inWater = true;
+	}
+
+	void OnTriggerExit(Collider other)
+	{
+		if (other.tag == "Water")
+			inWater = false;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Rocket settings a car can carry; Car stores and returns it, and no car reads any yet.
+/// </summary>
+[System.Serializable]
+public class RocketData
+{
+}

@@ -1,0 +1,185 @@
+// Stand-in for the Unity engine (UnityEngine): Rigidbody, the colliders, WheelCollider, Collision, Physics and
+// PhysicMaterial. They hold the values set on them; nothing is simulated and Physics.Raycast finds nothing.
+using System;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	[Flags]
+	public enum RigidbodyConstraints
+	{
+		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
+		FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126,
+	}
+	public enum PhysicMaterialCombine { Average = 0, Minimum = 2, Multiply = 1, Maximum = 3 }
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public bool isKinematic { get; set; }
+		public RigidbodyConstraints constraints { get; set; }
+		public Vector3 centerOfMass { get; set; }
+		public float mass { get; set; } = 1f;
+		/// A sleeping body is at rest; waking it changes nothing until a force moves it.
+		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
+		public void WakeUp() { }
+		/// Moves the object there (the next physics step would).
+		public void MovePosition(Vector3 p) { transform.position = p; }
+		public void MoveRotation(Quaternion r) { transform.rotation = r; }
+		// Forces change the velocity as one physics step would; nothing moves the body afterwards.
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		{
+			if (isKinematic) return;
+			velocity += Change(force, mode);
+		}
+		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += Change(torque, mode); }
+		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
+		Vector3 Change(Vector3 f, ForceMode mode)
+		{
+			float m = Math.Max(mass, 1e-4f), dt = Time.fixedDeltaTime;
+			return mode == ForceMode.Force ? f * (dt / m) : mode == ForceMode.Acceleration ? f * dt : mode == ForceMode.Impulse ? f / m : f;
+		}
+	}
+
+
+	public class PhysicMaterial : Object
+	{
+		public PhysicMaterial() { }
+		public PhysicMaterial(string name) { this.name = name; }
+		public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
+		public float dynamicFriction2, staticFriction2;
+		public Vector3 frictionDirection2;
+		public PhysicMaterialCombine frictionCombine, bounceCombine;
+	}
+
+	public class Collider : Component
+	{
+		bool enabledValue = true;
+		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
+		public bool isTrigger { get; set; }
+		public PhysicMaterial material { get; set; }
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		/// The collider's box in world space, from its shape and the object's transform.
+		public Bounds bounds { get { return new Bounds(transform.TransformPoint(LocalCenter), Vector3.Scale(transform.lossyScale, LocalSize)); } }
+		internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
+		internal virtual Vector3 LocalSize { get { return Vector3.one; } }
+		/// No physics here: a ray hits nothing.
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
+	}
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+		internal override Vector3 LocalCenter { get { return center; } }
+		internal override Vector3 LocalSize { get { return size; } }
+	}
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		internal override Vector3 LocalCenter { get { return center; } }
+		internal override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
+	}
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		public int direction { get; set; } = 1;
+		internal override Vector3 LocalCenter { get { return center; } }
+		internal override Vector3 LocalSize { get { Vector3 s = Vector3.one * radius * 2f; s[direction] = Math.Max(height, radius * 2f); return s; } }
+	}
+	public class MeshCollider : Collider
+	{
+		public Mesh sharedMesh { get; set; }
+		internal override Vector3 LocalCenter { get { return sharedMesh != null ? sharedMesh.bounds.center : Vector3.zero; } }
+		internal override Vector3 LocalSize { get { return sharedMesh != null ? sharedMesh.bounds.size : Vector3.zero; } }
+	}
+
+	[Serializable]
+	public struct WheelFrictionCurve
+	{
+		public float extremumSlip, extremumValue, asymptoteSlip, asymptoteValue, stiffness;
+	}
+	public struct WheelHit
+	{
+		public Vector3 point, normal, forwardDir, sidewaysDir;
+		public float force, forwardSlip, sidewaysSlip;
+		public Collider collider;
+	}
+	/// Holds its settings; never touches the ground (no physics here).
+	public class WheelCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		public float suspensionDistance { get; set; } = 0.3f;
+		public WheelFrictionCurve forwardFriction { get; set; } = new WheelFrictionCurve { extremumSlip = 1f, extremumValue = 20000f, asymptoteSlip = 2f, asymptoteValue = 10000f, stiffness = 1f };
+		public WheelFrictionCurve sidewaysFriction { get; set; } = new WheelFrictionCurve { extremumSlip = 1f, extremumValue = 20000f, asymptoteSlip = 2f, asymptoteValue = 10000f, stiffness = 1f };
+		public float motorTorque { get; set; }
+		public float brakeTorque { get; set; }
+		public float steerAngle { get; set; }
+		public float rpm { get { return 0f; } }
+		public bool isGrounded { get { return false; } }
+		public bool GetGroundHit(out WheelHit hit) { hit = new WheelHit(); return false; }
+		internal override Vector3 LocalCenter { get { return center; } }
+		internal override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
+	}
+
+	public class Collider2D : Behaviour { }
+
+	public struct RaycastHit
+	{
+		public Vector3 point, normal, barycentricCoordinate;
+		public float distance;
+		public Vector2 textureCoord;
+		public int triangleIndex;
+		public Collider collider;
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+	}
+
+	public struct ContactPoint
+	{
+		public Vector3 point, normal;
+		public Collider thisCollider, otherCollider;
+	}
+
+	/// What OnCollisionEnter receives: the other object, its collider and the contact.
+	public class Collision
+	{
+		public Vector3 relativeVelocity;
+		public Rigidbody rigidbody;
+		public Collider collider;
+		public Transform transform;
+		public GameObject gameObject;
+		public ContactPoint[] contacts;
+
+		internal static Collision Between(GameObject self, Collider own, GameObject other, Collider theirs)
+		{
+			Rigidbody ra = self.GetComponentInParent<Rigidbody>(), rb = other.GetComponentInParent<Rigidbody>();
+			Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
+			Vector3 pa = self.transform.position, pb = other.transform.position;
+			return new Collision
+			{
+				relativeVelocity = vb - va,
+				rigidbody = rb,
+				collider = theirs,
+				transform = other.transform,
+				gameObject = other,
+				contacts = new ContactPoint[] { new ContactPoint { point = (pa + pb) * 0.5f, normal = (pa - pb).normalized, thisCollider = own, otherCollider = theirs } },
+			};
+		}
+	}
+
+	public static class Physics
+	{
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+		public static int solverIterationCount { get; set; } = 6;
+
+		// No colliders are simulated, so a ray meets nothing.
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { hitInfo = new RaycastHit(); return false; }
+		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return false; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { hitInfo = new RaycastHit(); return false; }
+	}
+}
