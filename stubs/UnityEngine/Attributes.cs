@@ -1,45 +1,20 @@
-// Stand-in for the Unity engine (UnityEngine): the attributes scripts put on their classes and fields.
+// Stand-in for the Unity engine (UnityEngine): the attributes scripts put on their classes, fields and methods.
 using System;
 
 namespace UnityEngine
 {
+	/// Instantiate copies a script's public fields and its private ones marked so.
 	public sealed class SerializeField : Attribute { }
 	public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Method)] public sealed class RPC : Attribute { }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
-	public abstract class PropertyAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : PropertyAttribute
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class TextAreaAttribute : Attribute
 	{
 		public readonly int minLines, maxLines;
 		public TextAreaAttribute() { minLines = 3; maxLines = 3; }
 		public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
 	}
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : PropertyAttribute
-	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-	}
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : PropertyAttribute
-	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
-	}
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : PropertyAttribute
-	{
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-	}
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : PropertyAttribute
-	{
-		public readonly float height;
-		public SpaceAttribute() { height = 8f; }
-		public SpaceAttribute(float height) { this.height = height; }
-	}
-	[AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
 
 	/// AddComponent adds the required components first, as Unity does.
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -35,6 +35,7 @@ namespace UnityEngine
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 		}
 		static bool IsEngineType(Type t) { return t.Namespace == "UnityEngine"; }
+		static bool IsFramework(Type t) { return t.Assembly == typeof(object).Assembly || (t.Namespace != null && t.Namespace.StartsWith("System")); }
 
 		internal static void CopyComponent(Component from, Component to, Dictionary<object, object> map)
 		{
@@ -72,11 +73,12 @@ namespace UnityEngine
 				return l;
 			}
 			if (IsEngineType(t) && t.IsValueType) return v;
-			if (t.Assembly == typeof(Copier).Assembly && (t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false)))
+			// the game's own [Serializable] classes and structs (not the framework's collections and the like)
+			if (!IsFramework(t) && (t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false)))
 			{
 				object n = t.IsValueType ? ShallowCopy(v) : (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 					? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t));
-				for (Type bt = t; bt != null && bt != typeof(object) && bt != typeof(ValueType); bt = bt.BaseType)
+				for (Type bt = t; bt != null && !IsFramework(bt); bt = bt.BaseType)
 					foreach (FieldInfo f in bt.GetFields(Fields))
 						if (!f.IsLiteral && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType))
 							f.SetValue(n, Copy(f.GetValue(v), map, depth + 1));

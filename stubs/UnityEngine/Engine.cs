@@ -12,11 +12,10 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		public const float FrameTime = 0.02f;
+		internal const float FrameTime = 0.02f;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		internal static readonly List<Object> keptAssets = new List<Object>();
 		static readonly Dictionary<int, KeyValuePair<string, Action>> levels = new Dictionary<int, KeyValuePair<string, Action>>();
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
@@ -53,7 +52,6 @@ namespace UnityEngine
 			foreach (GameObject g in objects.ToArray()) if (g.tr.parentT == null) DestroyNow(g);
 			objects.Clear();
 			behaviours.Clear();
-			keptAssets.Clear();
 			levels.Clear();
 			prefabs.Clear();
 			invokes.Clear();
@@ -163,20 +161,15 @@ namespace UnityEngine
 			}
 			return r;
 		}
-		internal static Type FindType(string name)
-		{
-			foreach (Type t in typeof(Engine).Assembly.GetTypes()) if (t.Name == name || t.FullName == name) return t;
-			return null;
-		}
 
 		// ---- messages
 
-		static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> methodCache = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
 		/// The script's method of that name (public or private, its own or a base class's), the overload taking
 		/// argCount arguments first, else the one with the fewest parameters.
 		internal static MethodInfo FindMethod(Type type, string name, int argCount = 0)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name + ":" + argCount;
+			Tuple<Type, string, int> key = Tuple.Create(type, name, argCount);
 			MethodInfo m;
 			if (methodCache.TryGetValue(key, out m)) return m;
 			for (Type t = type; t != null && m == null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -202,7 +195,7 @@ namespace UnityEngine
 			return true;
 		}
 		/// Calls a method by name and returns its result (used by StartCoroutine(string)).
-		internal static object CallMethod(MonoBehaviour b, string method, object[] args, bool quiet)
+		internal static object CallMethod(MonoBehaviour b, string method, object[] args)
 		{
 			MethodInfo m = FindMethod(b.GetType(), method, args.Length);
 			return m == null ? null : Invoke(b, m, args);
@@ -393,6 +386,7 @@ namespace UnityEngine
 			if (y is WaitForSeconds) c.resumeAt = Time.timeD + ((WaitForSeconds)y).seconds;
 			if (y is IEnumerator) y = StartCoroutine(c.owner, (IEnumerator)y, null);
 			c.waitFor = y;
+			if (y is Coroutine && ((Coroutine)y).done) Advance(c);
 		}
 		/// phase 0: after Update, 1: end of frame, 2: after FixedUpdate.
 		static void RunCoroutines(int phase)
@@ -459,6 +453,8 @@ namespace UnityEngine
 				nc.go = n;
 				n.components.Add(nc);
 				map[c] = nc;
+				MonoBehaviour b = nc as MonoBehaviour;
+				if (b != null) { behaviours.Add(b); holds.Peek().Add(b); }
 			}
 			foreach (Transform ch in g.tr.children)
 			{
@@ -466,8 +462,6 @@ namespace UnityEngine
 				nch.tr.parentT = n.tr;
 				n.tr.children.Add(nch.tr);
 			}
-			foreach (Component nc in n.components) if (nc is MonoBehaviour) behaviours.Add((MonoBehaviour)nc);
-			foreach (Component nc in n.components) if (nc is MonoBehaviour) holds.Peek().Add((MonoBehaviour)nc);
 			return n;
 		}
 

@@ -35,7 +35,6 @@ namespace UnityEngine
 		/// Removes the object at the end of the frame (or t seconds later).
 		public static void Destroy(Object obj, float t) { Engine.ScheduleDestroy(obj, t); }
 		public static void Destroy(Object obj) { Engine.ScheduleDestroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t = 0f) { Engine.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { Engine.DestroyNow(obj); }
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
@@ -47,7 +46,6 @@ namespace UnityEngine
 			GameObject g = target as GameObject;
 			if (target is Component) g = ((Component)target).gameObject;
 			if (g != null) g.transform.root.gameObject.keepOnLoad = true;
-			else if (!IsNull(target)) Engine.keptAssets.Add(target);
 		}
 
 		public static Object FindObjectOfType(Type type)
