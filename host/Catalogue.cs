@@ -59,7 +59,7 @@ namespace Host
 			Vehicles[] all = { Vehicles.Sedan, Vehicles.SportsCar, Vehicles.MuscleCar, Vehicles.Tank, Vehicles.TubeBuggy };
 			Set(data, "_patterns", new PatternData[]
 			{
-				Pattern("gold", 0, all), Pattern("silver", 0, all),
+				Pattern("Gold", 0, all), Pattern("Silver", 0, all),
 				Pattern("TigerStripes", 150, all), Pattern("Flames", 200, Vehicles.Sedan, Vehicles.SportsCar, Vehicles.MuscleCar),
 				Pattern("Camo", 250, Vehicles.Tank, Vehicles.Sedan), Pattern("Checkers", 300, all),
 			});

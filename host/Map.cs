@@ -1,6 +1,6 @@
 // The engine's part: level 2, the city map that every mode plays on (MapHolder sends every map here). A
 // RaceController map (endurance needs one) with its start positions, flag points, coin boxes and
-// checkpoints; the pinball table; the bowling track's builder and its piece templates. The shooting
+// checkpoints and achievement zones; the pinball table; the bowling track's builder and its piece templates. The shooting
 // range's targets are a prefab (ShootingRangeMode) and its gun is the tank's "Turret".
 using UnityEngine;
 using static Host.Inspector;
@@ -50,6 +50,16 @@ namespace Host
 				check.CheckpointID = i;
 				check.Manager = map;
 				map.CheckPoints[i] = check;
+			}
+
+			// Achievement zones (AchievementTrigger), each named by its AchievementManager key.
+			string[] zones = { "Help!  I'm Drowning!", "Tree Hugger", "Just Passin' Through!", "Wile.E Wall" };
+			string[] places = { "Ocean", "WalledTree", "Porch", "Sky" };
+			for (int i = 0; i < zones.Length; i++)
+			{
+				GameObject zone = Point(t, places[i], new Vector3(300 + 50 * i, i == 3 ? 200 : 1, 300));
+				zone.AddComponent<BoxCollider>().isTrigger = true;
+				zone.AddComponent<AchievementTrigger>().AchievementName = zones[i];
 			}
 			Fill(root);
 

@@ -61,7 +61,9 @@ namespace Host
 			Network("PhotonFlag", "Flag").AddComponent<FlagScript>();
 			Network("Crate", "BonusCrate").AddComponent<BonusCrate>();
 			Network("CargoPlane", "CargoPlane").AddComponent<CargoPlane>();
-			Network("PhotonShurikenTest", "Untagged").AddComponent<ProjectileWeapon>();
+			GameObject shuriken = Network("PhotonShurikenTest", "Untagged");
+			shuriken.AddComponent<Rigidbody>();
+			shuriken.AddComponent<ProjectileWeapon>();
 			foreach (string name in new string[] { "PhotonFlag", "Crate", "CargoPlane", "PhotonShurikenTest" }) Fill(Resources.Load<GameObject>(name));
 		}
 
@@ -107,20 +109,21 @@ namespace Host
 			return t;
 		}
 
-		/// The shooting range's targets, in a row ahead of the car's start.
+		/// The shooting range's targets, in a file ahead of the car's start within the gun's aim, the
+		/// last one swinging; more than ResetBox's seven, so that the range can be raised again.
 		static GameObject Targets()
 		{
 			GameObject g = Engine.CreatePrefab("ShootingTargets");
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < 9; i++)
 			{
 				GameObject target = Child(g.transform, "Target" + i);
-				target.transform.position = new Vector3(-20 + 10 * i, 0, 60);
+				target.transform.position = new Vector3(i % 2 == 0 ? -3 : 3, 0, 30 + 10 * i);
 				target.AddComponent<BoxCollider>();
 				ShootingTarget st = target.AddComponent<ShootingTarget>();
-				if (i == 4) { Set(st, "_movementRange", 5f); Set(st, "_movementSpeed", 1f); }
+				if (i == 8) { Set(st, "_movementRange", 5f); Set(st, "_movementSpeed", 0.01f); }
 			}
 			GameObject reset = Child(g.transform, "ResetBox");
-			reset.transform.position = new Vector3(0, 0, 30);
+			reset.transform.position = new Vector3(0, 0, 15);
 			reset.AddComponent<BoxCollider>().isTrigger = true;
 			reset.AddComponent<ResetBox>();
 			Fill(g);

@@ -13,7 +13,7 @@ namespace Host
 {
 	public static class Program
 	{
-		const string Help = "commands: call [object] Type.Method [args] | key KeyCode | touch object trigger | hit object other | wait seconds | screen | join name | leave name | host room mode | quit";
+		const string Help = "commands: call [object] Type.Method [args] | send object Method | type object text | key KeyCode | touch object trigger | hit object other | wait seconds | screen | join name | leave name | host room mode | network on|off | push \"text\" [credits] | quit";
 
 		public static int Main(string[] args)
 		{
@@ -41,13 +41,21 @@ namespace Host
 			switch (cmd)
 			{
 				case "call": Call(a); break;
+				case "send": Find(Arg(a, 1)).SendMessage(Arg(a, 2)); break;
+				case "type": Find(Arg(a, 1)).GetComponent<UIInput>().value = Arg(a, 2); break;
 				case "key": Engine.PressKey(Parse<KeyCode>(Arg(a, 1))); break;
 				case "touch": Engine.Trigger(Find(Arg(a, 1)), Find(Arg(a, 2))); break;
 				case "hit": Engine.Collide(Find(Arg(a, 1)), Find(Arg(a, 2))); break;
 				case "wait": Engine.Run(float.Parse(Arg(a, 1), System.Globalization.CultureInfo.InvariantCulture)); return;
 				case "screen": Console.Write(Screen()); return;
-				case "join": PhotonServer.Join(Arg(a, 1)); break;
+				case "join": Join(Arg(a, 1)); break;
 				case "leave": PhotonServer.Leave(Arg(a, 1)); break;
+				case "network": PhotonServer.reachable = Arg(a, 1) != "off"; break;
+				case "push":
+					Dictionary<string, object> note = new Dictionary<string, object>();
+					if (a.Count > 2) note["Credits"] = Arg(a, 2);
+					OneSignal.Deliver(Arg(a, 1), note, true);
+					break;
 				case "host":
 					Hashtable props = new Hashtable();
 					props["mode"] = (int)Parse<ModeType>(Arg(a, 2));
@@ -59,11 +67,38 @@ namespace Host
 			Engine.Step();
 		}
 
+		/// Another player joins the room as a client of this game does: with the properties every client
+		/// publishes (CustomPropertiesHelper.GenerateHashtable) and, once the city map is loaded, its car
+		/// ("<name>Car").
+		static void Join(string name)
+		{
+			Hashtable props = new Hashtable();
+			props["state"] = PlayerState.None;
+			props["playerLevel"] = 0;
+			props["pattern"] = "White";
+			props["colour"] = Vector3.zero;
+			props["paintType"] = PaintType.basic;
+			props["currentCar"] = 0;
+			props["zombieID"] = 0;
+			int place = PhotonNetwork.playerList.Length;
+			PhotonPlayer player = PhotonServer.Join(name, null, props);
+			Engine.Step();   // the server lets it in
+			MapController map = RandomMatchmaker.Instance ? RandomMatchmaker.Instance.gameMap : null;
+			if (player != null && map != null && Application.loadedLevel == Scenes.City)
+			{
+				Transform spawn = map._variedStartPositions[Math.Min(place, map._variedStartPositions.Length - 1)].transform;
+				// Named after its driver, so that commands can tell it from this player's car.
+				PhotonServer.Instantiate(player, Catalogue.Cars[0].GetPrefabName(true), spawn.position, spawn.rotation).name = name + "Car";
+			}
+		}
+
 		/// A public method on the active component of that type (on the named object where several exist),
 		/// as a tapped button's event calls it; a routine it returns runs as a coroutine.
 		static void Call(List<string> a)
 		{
-			int at = Arg(a, 1).Contains(".") ? 1 : 2;
+			// the first word is the object when it names no type (object names may hold dots, e.g. "MultiPlayer.Option1")
+			int dot1 = Arg(a, 1).LastIndexOf('.');
+			int at = dot1 > 0 && typeof(MainUIControler).Assembly.GetType(a[1].Substring(0, dot1)) != null ? 1 : 2;
 			string target = Arg(a, at);
 			int dot = target.LastIndexOf('.');
 			Type type = typeof(MainUIControler).Assembly.GetType(target.Substring(0, dot));
@@ -105,6 +140,7 @@ namespace Host
 			if (t.IsEnum) return Enum.Parse(t, s, true);
 			if (t == typeof(GameObject)) return Find(s);
 			if (typeof(Component).IsAssignableFrom(t)) return Find(s).GetComponent(t);
+			if (t == typeof(Vector3)) { string[] v = s.Split(','); return new Vector3((float)Convert(v[0], typeof(float)), (float)Convert(v[1], typeof(float)), (float)Convert(v[2], typeof(float))); }
 			return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
@@ -116,11 +152,25 @@ namespace Host
 			return a[i];
 		}
 
-		/// An active object by name or path ("Parent/Child").
+		/// An active object by name or path ("Parent/Child"); "name#2" is the second active one of the
+		/// siblings with that name (clones of one template, e.g. the garage's tiles).
 		static GameObject Find(string name)
 		{
+			int n = 1, hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
+			else n = 1;
 			GameObject g = GameObject.Find(name);
-			if (g == null) throw new ArgumentException("no active object " + name);
+			if (g != null && n > 1)
+			{
+				Transform parent = g.transform.parent;
+				g = null;
+				for (int i = 0, seen = 0; parent != null && i < parent.childCount && g == null; i++)
+				{
+					GameObject c = parent.GetChild(i).gameObject;
+					if (c.name == name.Substring(name.LastIndexOf('/') + 1) && c.activeInHierarchy && ++seen == n) g = c;
+				}
+			}
+			if (g == null) throw new ArgumentException("no active object " + name + (n > 1 ? "#" + n : ""));
 			return g;
 		}
 
@@ -155,7 +205,7 @@ namespace Host
 		{
 			if (!t.gameObject.activeSelf) return;
 			UIRect rect = t.GetComponent<UIRect>();
-			if (rect != null && rect.alpha <= 0f) return;
+			if (rect != null && rect.alpha < 0.001f) return;   // faded out (a fade by steps may leave a residue)
 			UILabel label = t.GetComponent<UILabel>();
 			if (label != null && label.enabled && label.text.Trim().Length > 0)
 				s.AppendLine("  " + label.text.Trim().Replace("\n", " | "));

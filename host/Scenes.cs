@@ -220,6 +220,13 @@ namespace Host
 			UnityEngine.Object.DestroyImmediate(Get<GameObject>(lobby, "RoomButtonParent"));
 			Set(lobby, "RoomButtonParent", Get<UIGrid>(lobby, "RoomGrid").gameObject);
 			Under(garage, "GaragePanel", "Grid", "View");
+			Under(game, "ScoreMenuWidget", "ScoreMenuTitleLable", "ScoreMenuPosLable", "ScoreMenuPLayersLable", "ScoreMenuSocreLable");
+			Transform pause = At(game, "PauseMenuWidget");   // its buttons: InGameUI.CloseScoreMenu, GameUIControlScript.Restart, InGameUI.OpenQuit
+			foreach (string button in new string[] { "Resume", "Restart", "Quit" }) Label(pause, button, button);
+			Notification popup = Get<Notification>(notes, "NotificationObject");
+			Under(popup, "LeftButton", "LeftButtonLabel");
+			Under(popup, "RightButton", "RightButtonLabel");
+			Under(popup, "FullButton", "FullButtonLabel");
 			Transform quit = At(notes, "QuitMenu");
 			Label(quit, "Text", "Are you sure you want to quit?");
 			Label(quit, "Yes", "Yes");
@@ -240,6 +247,9 @@ namespace Host
 			GameObject banner = Child(landing, "MoreGamesBanner");
 			banner.AddComponent<UITexture>();
 			banner.AddComponent<MGAd>();
+			WebShop store = Child(landing, "WebShop").AddComponent<WebShop>();   // the store-page buttons
+			store.AndroidLink = "https://play.google.com/store/apps/details?id=com.examplestudio.StuntSimulator";
+			store.AmazonLink = "amzn://apps/android?p=com.examplestudio.StuntSimulator";
 
 			Set(garage, "Camerapos", new Transform[] { Child(garage.transform, "CamBottomRight").transform, Child(garage.transform, "CamTopLeft").transform, Child(garage.transform, "CamPos").transform });
 			CustomiseParts(Get<CustomiseMenuControler>(garage, "CustomisePanel"));
@@ -321,6 +331,8 @@ namespace Host
 			Set(custom, "Upgrades", upgrades);
 			Fill(paintArea.gameObject);
 			Fill(upgradeArea.gameObject);
+			foreach (PaintScript paint in paints) Under(paint, "SetButton", "EquipButton");
+			Under(custom, "patternUI", "buyButton", "buyPrice", "camoName");
 		}
 
 		/// The first-login name panel (shown only on the first start).

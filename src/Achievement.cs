@@ -150,11 +150,7 @@ public class Achievement
 			UnlockAchievement();
 			return;
 		}
-		Achievements achievement = SaveGameHandler.instance.GetAchievement(mName);
-		if(achievement.name != string.Empty)
-		{
-			achievement.progress = mProgress;
-		}
+		SaveGameHandler.instance.EditAchievement(mName,mUnlocked,mProgress);
 	}
 	
 	/// <summary>

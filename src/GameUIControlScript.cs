@@ -172,12 +172,11 @@ public class GameUIControlScript : MonoBehaviour {
             // from the boost button.
             CurrentCar.BoostOff();
             // A release inside the window shortens it to 0.1 seconds from now, so the second tap
-            // must follow the release quickly to count; the gas pedal is released only on this
-            // path.
+            // must follow the release quickly to count.
             if (doubleTapBoost) {
                 Invoke("RestetDouble", 0.1f);
-                CurrentCar.GasPedalOff();
             }
+            CurrentCar.GasPedalOff();
         }
     }
     /// <summary>

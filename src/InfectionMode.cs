@@ -21,7 +21,8 @@ public class InfectionMode : BaseMode
 
     private float nearestPlayerUpdateTimer = 0;
 
-    private int playersTaggedByUs = 0;
+    // Raised by VehicleInfectionScript.GiveZombieScores for each tag this player makes.
+    public int playersTaggedByUs = 0;
 
     public override void MultiplayerSetup(MapController NewMap, bool MapChanged, PhotonView MainView, bool masterStart = false)
     {

@@ -171,9 +171,8 @@ public class LobbyControler : MonoBehaviour {
                 tempScript.transform.localScale = new Vector3(1, 1, 1);
                 ServerButtons.Add(tempScript);
 
-                // Both refreshes are scheduled. Each one passes control to the other when AllRooms
-                // does not match, so together they keep the list refreshing every 10 seconds.
-                Invoke("RefreshGameList", 10);
+                // One refresh is scheduled; it passes control to the other when AllRooms does not
+                // match, so the list keeps refreshing every 10 seconds.
                 Invoke("RefreshAllGameList", 10);
             }
             else
@@ -361,13 +360,14 @@ public class LobbyControler : MonoBehaviour {
     #region modeButtons
     public void OpenMode(ModeType mode)
     {
+        AllRooms = false;
         RandomMatchmaker.Instance.ChangeServerMode(mode);
         View.ResetPosition();
     }
 
     /// <summary>
-    /// Sets AllRooms, and nothing shown here clears it again. After this, every refresh path builds
-    /// the unfiltered list.
+    /// Sets AllRooms until a mode is opened again. Meanwhile every refresh path builds the
+    /// unfiltered list.
     /// </summary>
     public void OpenAll()
     {

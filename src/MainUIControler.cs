@@ -608,6 +608,10 @@ public class MainUIControler : MonoBehaviour
     public void SetSoloGameUI(SoloGameMode currentGameMode)
     {
         GoToIngame(false, currentGameMode);
+
+        // Every solo mode starts here, so the controls learn it is single player (pause menu,
+        // quit and restart through SinglePlayerManager), as SetUpMulti does for multiplayer.
+        GameUI.UIControl.Activate(true);
     }
 
     public void SetUpMultiGameMode(BaseMode gameMode, bool inCountDown = true)

@@ -72,13 +72,9 @@ public class Notification : MonoBehaviour {
 
     public void OpenBuyVehicle(Car Vehicle, UIVehicleicon IcontoPass, System.Action<Car> BuyWithCoinsEvent, bool IapAllowed = true)
     {
-        // This adds a new handler on every call and none is ever removed, so after N opens one
-        // failed purchase is logged N times.
-        Unibiller.onPurchaseFailed += (state) =>
-        {
-            DB.Log(DB.Zentator, state.Reason.ToString());
-
-        };
+        // Removed first, so one failed purchase is logged once however often the dialog opens.
+        Unibiller.onPurchaseFailed -= LogPurchaseFailed;
+        Unibiller.onPurchaseFailed += LogPurchaseFailed;
 
         // Clear the callbacks left by an earlier pop-up so LeftButtonEvent cannot fire a pattern
         // or paint purchase from this vehicle dialog.
@@ -160,9 +156,9 @@ public class Notification : MonoBehaviour {
             
           
             
-            // Vehicles with no usable purchase type end up here; only these named vehicles get
-            // special text, and the others keep whatever SubBody text is left.
-            if (Vehicle.GetVehicleType == Vehicles.PumpkinKart)
+            // Vehicles with no usable purchase type end up here, e.g. a cash-only vehicle where
+            // cash is not allowed: only the promotional vehicles get a button.
+            if (Vehicle.GetVehicleType != Vehicles.FaceBookThumb && Vehicle.GetVehicleType != Vehicles.TubeBuggy)
             {
                 SubBody.text = "NOT AVAILABLE";
                 LeftButton.gameObject.SetActive(false);
@@ -209,6 +205,11 @@ public class Notification : MonoBehaviour {
         gameObject.SetActive(true);
 
         
+    }
+
+    private void LogPurchaseFailed(PurchaseFailedEvent state)
+    {
+        DB.Log(DB.Zentator, state.Reason.ToString());
     }
 
     public void OpenBuyPattern(PatternData Data, System.Action<PatternData> BuyWithCoinsEvent)

@@ -38,10 +38,15 @@ public class PinballMode : MonoBehaviour, ISinglePlayerGameMode
         bumpers = GameObject.Find( "Bumpers" ).GetComponentsInChildren<PinballColliders>();
         _initialised = true;
         bumperScore = 0;
+        MainUIControler.Instance.UpdateSoloModeUI( SoloGameMode.PinballMode, "Score: ", turnsLeft, bumperScore );
     }
 
     public void NewTurn()
     {
+        // A drain entry after ModeFinish or ModeQuit starts no turn, so the reward is paid once.
+        if( !_initialised )
+            return;
+
     	// Lowered here and set back to 7 when a level loads.
     	Physics.solverIterationCount = 1;
         spManager.vehicle.GetComponent<Rigidbody>().velocity = Vector3.zero;

@@ -33,7 +33,6 @@ public class PlayerLevel
 			xp = 0;
 
 		SaveGameHandler.instance.SetPlayerLevel(level, xp);
-		SaveGameHandler.instance.SaveLocal(false);
 
 		if (levelUp)
 		{
@@ -42,6 +41,8 @@ public class PlayerLevel
 			if (AchievementManager.Instance)
 				AchievementManager.Instance.CheckAllProgress();
 		}
+		// Saved after the check, so the level achievements' new progress is kept too.
+		SaveGameHandler.instance.SaveLocal(false);
 
 		RefreshMenu();
 	}

@@ -170,7 +170,8 @@ public class RandomMatchmaker : Photon.MonoBehaviour
 
     public void NextModeType()
     {
-        if (CurrentServerType < (ModeType)System.Enum.GetNames(typeof(ModeType)).Length)
+        // The last server mode is the one before FreeRoam, as PreviousModeType wraps to it.
+        if (CurrentServerType < (ModeType)(System.Enum.GetNames(typeof(ModeType)).Length - 2))
             CurrentServerType++;
         else
             CurrentServerType = ModeType.Random;

@@ -249,6 +249,19 @@ public class ResultsManager : MonoBehaviour {
                 // First place reward
                 if (PlayersFinal[0].ID == PhotonNetwork.player.ID)
                 {
+                    // Adds one to this mode's saved win counter.
+                    if (GameMode == ModeType.CoinMode)
+                        SaveGameHandler.instance.IncrementScore("CoinWins", 1, true, true);
+                    else if (GameMode == ModeType.FlagMode)
+                        SaveGameHandler.instance.IncrementScore("FlagWins", 1, true, true);
+                    else if (GameMode == ModeType.EnduranceRaceMode)
+                        SaveGameHandler.instance.IncrementScore("EnduranceWins", 1, true, true);
+                    else if (GameMode == ModeType.DeathmatchMode)
+                        SaveGameHandler.instance.IncrementScore("DeathmatchWins", 1, true, true);
+
+                    // A player who left before the results leaves no second place: the lead is over 0.
+                    int secondPlaceScore = PlayersFinal.Length > 1 ? PlayersFinal[1].GetScore() : 0;
+
                     // Gold Coin earning from CT and CoinA
                     if (GameMode == ModeType.FlagMode || GameMode == ModeType.CoinMode)
                     {
@@ -264,21 +277,11 @@ public class ResultsManager : MonoBehaviour {
                         // The winner's extra pay is the lead over second place divided by the
                         // divider; coin scores 30 and 20 give 10/2 = 5 gold, paid as 15 + 5 = 20
                         // credits.
-                        int pointDiff = (PlayersFinal[0].GetScore() - PlayersFinal[1].GetScore());
+                        int pointDiff = (PlayersFinal[0].GetScore() - secondPlaceScore);
                         coinAward += pointDiff / divider;
                         goldCoins = coinAward;
 
                         coinAward = firstPlaceReward + coinAward;
-
-                        // Adds one to this mode's saved win counter.
-                        if (GameMode == ModeType.CoinMode)
-                            SaveGameHandler.instance.IncrementScore("CoinWins", 1, true, true);
-                        else if (GameMode == ModeType.FlagMode)
-                            SaveGameHandler.instance.IncrementScore("FlagWins", 1, true, true);
-                        else if (GameMode == ModeType.EnduranceRaceMode)
-                            SaveGameHandler.instance.IncrementScore("EnduranceWins", 1, true, true);
-                        else if (GameMode == ModeType.DeathmatchMode)
-                            SaveGameHandler.instance.IncrementScore("DeathmatchWins", 1, true, true);
 
                         AwardCredits(coinAward, true, true);
                     }
@@ -292,7 +295,7 @@ public class ResultsManager : MonoBehaviour {
                     firstPlaceAward = firstPlaceReward;
 
                     // Clutch Victory
-                    if (GameMode == ModeType.FlagMode && (firstScore - PlayersFinal[1].GetScore()) <= 1)
+                    if (GameMode == ModeType.FlagMode && (firstScore - secondPlaceScore) <= 1)
                         AchievementTriggerManager.Instance.ClutchFlagFinish = true;
                 }
             }

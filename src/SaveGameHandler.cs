@@ -226,7 +226,9 @@ public class SaveGameHandler : MonoBehaviour
 	/// <summary>
 	/// The stored record itself, so changes to it are saved by the next SaveLocal. Names match
 	/// without spaces or case; a car without a record gets a new one, unlocked only for the equipped
-	/// car, which the player always owns.
+	/// car, which the player always owns. The new record lists, not bought, every paint and pattern
+	/// of the catalogue that the car can wear: the paint tab and the results screen's decal offer
+	/// read the list.
 	/// </summary>
 	public CarInfo GetCar(string saveName)
 	{
@@ -234,10 +236,20 @@ public class SaveGameHandler : MonoBehaviour
 		if (i >= 0)
 			return save._carData[i];
 
+		CarData data = ControlScript.Instance.carData;
 		CarInfo car = new CarInfo();
 		car.name = saveName.Replace(" ", string.Empty);
 		car.paintBought = new Owned[0];
-		car.unlocked = ControlScript.Instance.carData.GetCarFromID(save._equippedCar).GetSaveName.ToLower() == car.name.ToLower();
+		car.unlocked = data.GetCarFromID(save._equippedCar).GetSaveName.ToLower() == car.name.ToLower();
+
+		Car details = data.GetCarFromName(saveName);
+		for (int p = 0; details != null && p < data.NumberOfPatterns; p++)
+		{
+			PatternData pattern = data.GetPatternbyInt(p);
+			if (pattern.applicableVehicles.Length == 0 || Array.IndexOf(pattern.applicableVehicles, details.GetVehicleType) >= 0)
+				car.AddPaint(pattern.name, false);
+		}
+
 		save.AddNewItem(car);
 		return car;
 	}

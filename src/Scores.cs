@@ -1,8 +1,8 @@
 /*
  * Stores named integer scores in a serializable array that grows by one slot per new key, and maps
  * modes to score keys and keys to leaderboard IDs. The two setters find or append a key through
- * CheckKeyExists. Then, when save is true and GetGoogleID gives a non-empty ID, they pass value to
- * GooglePlayManager.UploadScore.
+ * CheckKeyExists. Then, when save is true and GetGoogleID gives a non-empty ID, they pass the stored
+ * score to GooglePlayManager.UploadScore.
  */
 using UnityEngine;
 
@@ -59,7 +59,7 @@ public class Scores
 			_scoreData[index].value -= value;
 		
 		if(GetGoogleID(key) != string.Empty && save)
-			GooglePlayManager.UploadScore(GetGoogleID(key), value);
+			GooglePlayManager.UploadScore(GetGoogleID(key), _scoreData[index].value);
 	}
 
 	public bool CheckScoreExists(string key)
@@ -150,7 +150,7 @@ public class Scores
 			return string.Empty;
 		case "pinballScore":
 			return string.Empty;
-		case "enduranceScore":
+		case "EnduranceBest":
 			return "YOUR_ENDURANCE_LEADERBOARD_ID"; // distance
 		case "TankShooterScore":
 			return string.Empty;

@@ -68,8 +68,8 @@ public class ShootingRangeMode : MonoBehaviour, ISinglePlayerGameMode
             // Runs after ModeFinish on the final frame, so the UI shows a timer of 0.
             MainUIControler.Instance.UpdateSoloModeUI( SoloGameMode.ShootingRange, "Score: ", _timeRemaining, _score );
         }
-        // On desktop the Z key fires; this is checked even while the mode is inactive.
-        if( !Application.isMobilePlatform )
+        // On desktop the Z key fires, only while the range runs: elsewhere there is no "Turret".
+        if( _initialised && !Application.isMobilePlatform )
         {
             if( Input.GetKeyDown( KeyCode.Z ) )
             {
@@ -98,6 +98,7 @@ public class ShootingRangeMode : MonoBehaviour, ISinglePlayerGameMode
         if( !ControlScript.Instance.amazonVersion )
             message += Social.Active.localUser.authenticated ? "\n\nUploading score..." : "\n\nSign into Google Play Games to submit your score!";
 
+        MainUIControler.Instance.FinishSoloMode( SoloGameMode.ShootingRange, ModeName, message, false );
         _initialised = false;
     }
 

@@ -272,6 +272,8 @@ public class SinglePlayerManager : MonoBehaviour
             for( int i = 0; i < _carWheels.Length; i++ )
                 _carWheels[i].FixTire();
 
+            // Back to the game from the results screen, whichever mode it is.
+            MainUIControler.Instance.GoToIngame( false, currentGameMode );
             gameMode.ModeReset();
         }
     }

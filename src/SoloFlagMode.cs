@@ -62,6 +62,7 @@ public class SoloFlagMode : MonoBehaviour, ISinglePlayerGameMode
                 _timeRemaining = 0;
                 ModeFinish();
             }
+            MainUIControler.Instance.UpdateSoloModeUI(SoloGameMode.FlagMode, "Flags: ", _timeRemaining, _flagsCollected);
             // Below -45 the car is placed back and its motion cleared, so it does not keep
             // falling.
             if (spManager.vehicle.transform.position.y < -45)

@@ -71,6 +71,8 @@ public partial class SurvivalMode : MonoBehaviour, ISinglePlayerGameMode
 	public void ModeReset()
 	{
 		MainUIControler.Instance.GoToIngame(false, SoloGameMode.SurvivalMode);
+		// The best run may have changed at the finish, so the HUD shows it again.
+		MainUIControler.Instance.SetUpSoloGameMode(SoloGameMode.SurvivalMode, ModeName, 0, SaveGameHandler.instance.GetScore(BestScoreKey));
 		spManager.mapController.SinglePlayerSetup(spManager.vehicle);
 		_vehicle.crashing = false;
 		_timeSurvived = 0;

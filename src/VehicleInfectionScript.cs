@@ -139,6 +139,7 @@ public class VehicleInfectionScript : Photon.MonoBehaviour, IVehicleModeInfo
         if (playerID == PhotonNetwork.player.ID)
         {
             PhotonNetwork.player.AddScore(1);
+            gameMode.playersTaggedByUs++;
             SaveGameHandler.instance.IncrementScore("InfectionZombieTags", 1, true, true);
             AchievementTriggerManager.Instance.ZombieTags++;
         }

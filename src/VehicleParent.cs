@@ -101,10 +101,6 @@ public class CarInfo: System.IComparable<CarInfo>
 	}
 	
 	
-	/// <summary>
-	/// An empty paint list still returns true, because the lookup first adds the key as a
-	/// not-bought entry.
-	/// </summary>
 	public bool CheckOwnPaint(string key) 
 	{
 		int i = CheckPaintExists (key);
@@ -114,7 +110,7 @@ public class CarInfo: System.IComparable<CarInfo>
 		}
 		else 
 		{
-			return true;
+			return paintBought [i].bought;
 		}
 	}
 	

@@ -76,6 +76,7 @@ public abstract class TestWorld : IDisposable
 	{
 		GameObject g = new GameObject("ControlScript");
 		Set(g.AddComponent<CarData>(), "_cars", cars);
+		Set(g.GetComponent<CarData>(), "_patterns", new PatternData[0]);   // the serializer leaves no array null
 		ControlScript control = g.AddComponent<ControlScript>();
 		control.enabled = false;
 		return control;

@@ -101,6 +101,12 @@ public static class PhotonNetwork
 		Post(() =>
 		{
 			initialConnect = false;
+			if (!PhotonServer.reachable)
+			{
+				state = PeerState.Disconnected;
+				Send("OnDisconnectedFromPhoton");
+				return;
+			}
 			Send("OnConnectedToPhoton");
 			EnterMaster();
 		});
@@ -403,6 +409,11 @@ public static class PhotonNetwork
 		bool here = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || target == PhotonTargets.AllViaServer
 			|| target == PhotonTargets.AllBufferedViaServer || (target == PhotonTargets.MasterClient && isMasterClient);
 		if (here) ExecuteRpc(view, methodName, parameters, local);
+		// The server passes it on to the other clients the target names; the log shows which.
+		List<string> to = new List<string>();
+		if (target != PhotonTargets.MasterClient) foreach (PhotonPlayer p in otherPlayers) to.Add(p.name);
+		else if (!isMasterClient && masterClient != null) to.Add(masterClient.name);
+		if (to.Count > 0) Debug.Log("Photon: RPC " + methodName + "(" + string.Join(", ", parameters ?? new object[0]) + ") to " + string.Join(", ", to.ToArray()));
 	}
 
 	/// Runs the [RPC] method of that name on every script of the view's GameObject (as it is now), with the arguments

@@ -17,6 +17,19 @@ public static class PhotonServer
 	public static int ping = 20;
 
 	internal static readonly List<Room> rooms = new List<Room>();
+	static bool up = true;
+
+	/// Whether the server can be reached (the device's network is up). Going down drops a connected client
+	/// (OnDisconnectedFromPhoton); connecting while it is down fails the same way.
+	public static bool reachable
+	{
+		get { return up; }
+		set
+		{
+			up = value;
+			if (!value) PhotonNetwork.Disconnect();
+		}
+	}
 
 	/// Forgets every room and puts the client back to its start (not connected); for a fresh test.
 	public static void Reset()
@@ -24,6 +37,7 @@ public static class PhotonServer
 		rooms.Clear();
 		region = CloudRegionCode.eu;
 		ping = 20;
+		up = true;
 		PhotonNetwork.ResetClient();
 	}
 

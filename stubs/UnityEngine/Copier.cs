@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): the field copying behind Instantiate, after Unity's serialization
 // rules: a script's public and [SerializeField] fields are copied (references to objects inside the copied
 // hierarchy point at the copy, arrays and List<T> are copied with mapped elements, [Serializable] plain classes
-// memberwise, other references shared); its other fields keep the values its constructor gives.
+// memberwise, other references shared); its other fields, and dictionaries (which Unity does not serialize), keep
+// the values its constructor gives.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,7 +47,7 @@ namespace UnityEngine
 				// the engine's own components keep all their settings; scripts their serialized fields
 				bool all = IsEngineType(t);
 				foreach (FieldInfo f in t.GetFields(Fields))
-					if (all ? !f.IsLiteral && !f.IsInitOnly && !f.IsNotSerialized : IsSerialized(f))
+					if (all ? !f.IsLiteral && !f.IsInitOnly && !f.IsNotSerialized : IsSerialized(f) && !typeof(IDictionary).IsAssignableFrom(f.FieldType))
 						f.SetValue(to, Copy(f.GetValue(from), map, 0));
 			}
 		}

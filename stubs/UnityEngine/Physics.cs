@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Rigidbody, the colliders, WheelCollider, Collision, Physics and
-// PhysicMaterial. They hold the values set on them; nothing is simulated and Physics.Raycast finds nothing.
+// PhysicMaterial. They hold the values set on them; nothing is simulated; Physics.Raycast meets the colliders' boxes.
 using System;
 
 namespace UnityEngine
@@ -176,10 +176,33 @@ namespace UnityEngine
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 		public static int solverIterationCount { get; set; } = 6;
 
-		// No colliders are simulated, so a ray meets nothing.
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { hitInfo = new RaycastHit(); return false; }
+		// A ray meets the nearest box (Collider.bounds) of an active, enabled, solid collider on the mask's layers;
+		// as in Unity, a collider the ray starts inside is not hit.
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -5) { RaycastHit hit; return Raycast(origin, direction, out hit, maxDistance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5)
+		{
+			hitInfo = new RaycastHit();
+			Vector3 d = direction.normalized;
+			bool found = false;
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			{
+				if (!c.enabled || c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				Vector3 min = c.bounds.min, max = c.bounds.max, normal = Vector3.zero;
+				float near = float.NegativeInfinity, far = float.PositiveInfinity;
+				for (int i = 0; i < 3 && near <= far; i++)
+				{
+					if (d[i] == 0f) { if (origin[i] < min[i] || origin[i] > max[i]) far = float.NegativeInfinity; continue; }
+					float t1 = (min[i] - origin[i]) / d[i], t2 = (max[i] - origin[i]) / d[i];
+					if (Math.Min(t1, t2) > near) { near = Math.Min(t1, t2); normal = Vector3.zero; normal[i] = -Math.Sign(d[i]); }
+					far = Math.Min(far, Math.Max(t1, t2));
+				}
+				if (near > far || near < 0f || near > maxDistance || (found && near >= hitInfo.distance)) continue;
+				hitInfo = new RaycastHit { point = origin + d * near, normal = normal, distance = near, collider = c };
+				found = true;
+			}
+			return found;
+		}
+		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return Raycast(ray.origin, ray.direction, maxDistance, layerMask); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
 	}
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
 		internal Vector3 ls = Vector3.one;
 
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
-		public Quaternion localRotation { get { return lr; } set { lr = value; } }
+		public Quaternion localRotation { get { return lr; } set { lr = Unit(value); } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
 		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 
@@ -27,8 +27,10 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return parentT == null ? lr : parentT.rotation * lr; }
-			set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+			set { lr = parentT == null ? Unit(value) : Quaternion.Inverse(parentT.rotation) * Unit(value); }
 		}
+		/// A transform holds a rotation: an all-zero quaternion (default(Quaternion)) is taken as none.
+		static Quaternion Unit(Quaternion q) { return q.x == 0f && q.y == 0f && q.z == 0f && q.w == 0f ? Quaternion.identity : q; }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
 
