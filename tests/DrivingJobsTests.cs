@@ -109,7 +109,7 @@ public class DrivingJobsTests : TestWorld
 		Assert.Contains("00:08", screen);
 
 		Run("call GameUIControlScript.MenuPresed");
-		Assert.True(Get<UIWidget>(Object.FindObjectOfType<InGameUI>(), "PauseMenuWidget").gameObject.activeSelf);
+		Assert.Contains("Resume\n  Restart\n  Quit", Screen().Replace("\r", ""));
 		Run("call GameUIControlScript.ClickedQuit", "wait 1");
 		Assert.Equal(MenuState.Single, MainUIControler.Instance.GetState());
 		Assert.Equal(1, Application.loadedLevel);
