@@ -10,28 +10,16 @@ public class DrivingJobsTests : TestWorld
 	/// Boots the host and starts a single-player mode from the menu, as a player taps it.
 	static VehicleParent Play(SoloGameMode mode, float rangeSeconds = 120)
 	{
-		PhotonServer.Reset();
-		Host.Scenes.Start();
-		Engine.Run(0.5f);
+		Boot();
 		Set(SinglePlayerManager.Instance.shootingRangeMode, "_maxTimeInSeconds", rangeSeconds);
-		Run("call MainUIControler.GoToSinglePlayer", "call SinglePlayerUI.SelectMode " + mode, "call SinglePlayerUI.Play", "wait 1");
+		Do("call MainUIControler.GoToSinglePlayer", "call SinglePlayerUI.SelectMode " + mode, "call SinglePlayerUI.Play", "wait 1");
 		return SinglePlayerManager.Instance.vehicle.GetComponent<VehicleParent>();
 	}
 
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-			Host.Program.Run(line);
-	}
-
-	static string Screen()
+	/// The shared Screen() without the tabs the timer labels pad their digits with.
+	static new string Screen()
 	{
 		return Host.Program.Screen().Replace("\t", "");
-	}
-
-	static int Credits()
-	{
-		return (int)CurrencyManager.Instance.CheckBalance();
 	}
 
 	static WheelCollider Wheel(VehicleParent car, int i)
@@ -47,16 +35,16 @@ public class DrivingJobsTests : TestWorld
 	public void ShootingRangeScoresHitsAndPaysHalfThePointsAtTheEnd()
 	{
 		Play(SoloGameMode.ShootingRange);
-		int before = Credits();
-		Run("key Z", "wait 0.5", "call GameUIControlScript.FireShot", "wait 0.5");
+		int before = Credits;
+		Do("key Z", "wait 0.5", "call GameUIControlScript.FireShot", "wait 0.5");
 		Assert.Contains("Score: 20", Screen());
 
-		Run("wait 130");
+		Do("wait 130");
 		string screen = Screen();
 		Assert.Equal(MenuState.SinglePlayerResults, MainUIControler.Instance.GetState());
 		Assert.Contains("YOU GOT 20 POINTS. | WANT TO TRY AGAIN?", screen);
 		Assert.Contains("00:00:0", screen);
-		Assert.Equal(before + 10, Credits());
+		Assert.Equal(before + 10, Credits);
 		Assert.DoesNotContain("Exception:", Log);
 	}
 
@@ -65,7 +53,7 @@ public class DrivingJobsTests : TestWorld
 	public void FreeRoamShowsItsNameAndRunsWithoutATimer()
 	{
 		Play(SoloGameMode.FreeRoam);
-		Run("wait 61");
+		Do("wait 61");
 
 		string screen = Screen();
 		Assert.Equal(MenuState.SinglePlayerIngame, MainUIControler.Instance.GetState());
@@ -80,14 +68,14 @@ public class DrivingJobsTests : TestWorld
 	public void SurvivalEndsWhenTheCarFallsOffAndKeepsTheBestRun()
 	{
 		Play(SoloGameMode.SurvivalMode);
-		int before = Credits();
-		Run("wait 22.5", "call \"PhotonSedan(Clone)\" UnityEngine.Rigidbody.MovePosition 0,-60,0", "wait 0.5");
+		int before = Credits;
+		Do("wait 22.5", "call \"PhotonSedan(Clone)\" UnityEngine.Rigidbody.MovePosition 0,-60,0", "wait 0.5");
 
 		Assert.Contains("YOU SURVIVED 23 SECONDS |  COINS EARNED: 2. | WANT TO TRY AGAIN?", Screen());
-		Assert.Equal(before + 2, Credits());
+		Assert.Equal(before + 2, Credits);
 		Assert.Equal(23, SaveGameHandler.instance.GetScore("SurvivalBest"));
 
-		Run("call GameUIControlScript.Restart", "wait 1");
+		Do("call GameUIControlScript.Restart", "wait 1");
 		Assert.Equal(MenuState.SinglePlayerIngame, MainUIControler.Instance.GetState());
 		Assert.Contains("High Score: 23", Screen());
 	}
@@ -98,19 +86,19 @@ public class DrivingJobsTests : TestWorld
 	public void RestartBeginsAFreshRoundAndQuitGoesBackToTheMenu()
 	{
 		Play(SoloGameMode.ShootingRange, 10);
-		Run("key Z", "wait 15");
+		Do("key Z", "wait 15");
 		Assert.Equal(MenuState.SinglePlayerResults, MainUIControler.Instance.GetState());
 
-		Run("call GameUIControlScript.Restart", "wait 1");
+		Do("call GameUIControlScript.Restart", "wait 1");
 		string screen = Screen();
 		Assert.Equal(MenuState.SinglePlayerIngame, MainUIControler.Instance.GetState());
 		Assert.DoesNotContain("YOU GOT", screen);
 		Assert.Contains("Score: 0", screen);
 		Assert.Contains("00:08", screen);
 
-		Run("call GameUIControlScript.MenuPresed");
+		Do("call GameUIControlScript.MenuPresed");
 		Assert.Contains("Resume\n  Restart\n  Quit", Screen().Replace("\r", ""));
-		Run("call GameUIControlScript.ClickedQuit", "wait 1");
+		Do("call GameUIControlScript.ClickedQuit", "wait 1");
 		Assert.Equal(MenuState.Single, MainUIControler.Instance.GetState());
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.False(SinglePlayerManager.Instance.shootingRangeMode.IsActive());
@@ -126,16 +114,16 @@ public class DrivingJobsTests : TestWorld
 		Transform cam = GameObject.Find("Main Camera").transform;
 		Vector3 view = cam.position - car.transform.position;
 
-		Run("call GameUIControlScript.AccelratorDown", "call GameUIControlScript.LeftDown", "wait 0.5");
+		Do("call GameUIControlScript.AccelratorDown", "call GameUIControlScript.LeftDown", "wait 0.5");
 		Assert.True(Wheel(car, 2).motorTorque > 0);
 		Assert.True(Wheel(car, 0).steerAngle < 0);
 
-		Run("call GameUIControlScript.BoostOn", "wait 1");
+		Do("call GameUIControlScript.BoostOn", "wait 1");
 		Assert.Contains("\n  22\n", Screen().Replace("\r", ""));
 
-		Run("call GameUIControlScript.HornOn");
+		Do("call GameUIControlScript.HornOn");
 		Assert.True(car.TheHorn.HornSound.enabled);
-		Run("call GameUIControlScript.CameraPressed", "wait 0.1");
+		Do("call GameUIControlScript.CameraPressed", "wait 0.1");
 		Assert.NotEqual(view, cam.position - car.transform.position);
 		Assert.DoesNotContain("Exception:", Log);
 	}
@@ -150,7 +138,7 @@ public class DrivingJobsTests : TestWorld
 	{
 		VehicleParent car = Play(mode);
 		car.GetComponent<Rigidbody>().velocity = new Vector3(0, -20, 5);
-		Run("call \"" + car.name + "\" UnityEngine.Rigidbody.MovePosition 30," + y.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",200");
+		Do("call \"" + car.name + "\" UnityEngine.Rigidbody.MovePosition 30," + y.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",200");
 
 		Assert.Equal(respawned, car.transform.position == new Vector3(0, 1, 0));
 		Assert.Equal(respawned, car.crashing);
@@ -167,7 +155,7 @@ public class DrivingJobsTests : TestWorld
 	public void ReleasingTheAcceleratorLetsGoOfTheGas(float held)
 	{
 		VehicleParent car = Play(SoloGameMode.FreeRoam);
-		Run("call GameUIControlScript.AccelratorDown", "wait " + held.ToString(System.Globalization.CultureInfo.InvariantCulture), "call GameUIControlScript.AccelratorUp", "wait 0.1");
+		Do("call GameUIControlScript.AccelratorDown", "wait " + held.ToString(System.Globalization.CultureInfo.InvariantCulture), "call GameUIControlScript.AccelratorUp", "wait 0.1");
 
 		Assert.Equal(0f, car.accelInput);
 		Assert.Equal(0f, Wheel(car, 2).motorTorque);
@@ -177,7 +165,7 @@ public class DrivingJobsTests : TestWorld
 	public void ADoubleTapOnTheAcceleratorBoosts()
 	{
 		VehicleParent car = Play(SoloGameMode.FreeRoam);
-		Run("call GameUIControlScript.AccelratorDown", "call GameUIControlScript.AccelratorUp", "call GameUIControlScript.AccelratorDown", "wait 0.1");
+		Do("call GameUIControlScript.AccelratorDown", "call GameUIControlScript.AccelratorUp", "call GameUIControlScript.AccelratorDown", "wait 0.1");
 		Assert.True(car.boosting);
 	}
 
@@ -189,7 +177,7 @@ public class DrivingJobsTests : TestWorld
 	public void GasAndSteeringReachTheWheels(string button, int drive, int steer)
 	{
 		VehicleParent car = Play(SoloGameMode.FreeRoam);
-		Run("call GameUIControlScript." + button, "wait 0.5");
+		Do("call GameUIControlScript." + button, "wait 0.5");
 
 		Assert.Equal(drive, System.Math.Sign(Wheel(car, 2).motorTorque));
 		Assert.Equal(0f, Wheel(car, 0).motorTorque);
@@ -204,16 +192,16 @@ public class DrivingJobsTests : TestWorld
 	{
 		VehicleParent car = Play(SoloGameMode.FreeRoam);
 		Rigidbody body = car.GetComponent<Rigidbody>();
-		Run("call GameUIControlScript.BoostOn", "wait 1");
+		Do("call GameUIControlScript.BoostOn", "wait 1");
 		Assert.Equal(0.8f, car.boost, 2);
 		Assert.Equal(10f, body.velocity.z, 0);
 
-		Run("call GameUIControlScript.BoostOff", "wait 2");
+		Do("call GameUIControlScript.BoostOff", "wait 2");
 		Assert.Equal(0.9f, car.boost, 2);
 
 		car.boost = 0;
 		Vector3 speed = body.velocity;
-		Run("call GameUIControlScript.BoostOn");
+		Do("call GameUIControlScript.BoostOn");
 		Assert.False(car.boosting);
 		Assert.Equal(speed, body.velocity);
 	}
@@ -229,8 +217,8 @@ public class DrivingJobsTests : TestWorld
 		VehicleParent car = Play(SoloGameMode.FreeRoam);
 		car.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, speed);
 		if (gas)
-			Run("call GameUIControlScript.AccelratorDown");
-		Run("call GameUIControlScript.BrakeDown", "wait 0.1");
+			Do("call GameUIControlScript.AccelratorDown");
+		Do("call GameUIControlScript.BrakeDown", "wait 0.1");
 
 		Assert.Equal(reverse, car.gear == -1);
 		if (reverse)
@@ -244,7 +232,7 @@ public class DrivingJobsTests : TestWorld
 	public void TheFireKeyDoesNothingOutsideTheRange()
 	{
 		Play(SoloGameMode.FreeRoam);
-		Run("key Z", "wait 0.1");
+		Do("key Z", "wait 0.1");
 		Assert.DoesNotContain("Exception:", Log);
 	}
 
@@ -268,13 +256,13 @@ public class DrivingJobsTests : TestWorld
 		ShootingTarget target = targets[0];
 		target.transform.position = new Vector3(x, 0, z);
 		Set(target, "_movementSpeed", moving ? 0.01f : 0f);
-		Run("wait 0.1");
+		Do("wait 0.1");
 		float time = Get<float>(range, "_timeRemaining");
 
-		Run("key Z");
+		Do("key Z");
 		Assert.Equal(points, Get<int>(range, "_score"));
 		Assert.Equal(time + seconds, Get<float>(range, "_timeRemaining"), 1);
-		Run("key Z");
+		Do("key Z");
 		Assert.Equal(points, Get<int>(range, "_score"));
 	}
 
@@ -287,12 +275,12 @@ public class DrivingJobsTests : TestWorld
 		Play(SoloGameMode.ShootingRange);
 		ShootingRangeMode range = SinglePlayerManager.Instance.shootingRangeMode;
 		float time = Get<float>(range, "_timeRemaining");
-		int before = Credits();
+		int before = Credits;
 
 		range.TargetHit(value, range.transform, "test");
 		Assert.Equal(time + seconds, Get<float>(range, "_timeRemaining"), 1);
 		range.ModeFinish();
-		Assert.Equal(before + pay, Credits());
+		Assert.Equal(before + pay, Credits);
 	}
 
 	/// Driving through the reset box raises the targets again only after more than seven hits.
@@ -303,13 +291,13 @@ public class DrivingJobsTests : TestWorld
 	{
 		Play(SoloGameMode.ShootingRange);
 		for (int i = 0; i < hits; i++)
-			Run("key Z", "wait 0.1");
+			Do("key Z", "wait 0.1");
 		ShootingRangeMode range = SinglePlayerManager.Instance.shootingRangeMode;
 		Assert.Equal(hits, range.targetsHit);
 
-		Run("touch \"PhotonTank(Clone)\" ResetBox", "wait 0.5");
+		Do("touch \"PhotonTank(Clone)\" ResetBox", "wait 0.5");
 		Assert.Equal(raised ? 0 : hits, range.targetsHit);
-		Run("key Z");
+		Do("key Z");
 		Assert.Equal(raised ? "Target hit at 30m" : "Target hit at " + (30 + 10 * hits) + "m", LastHit());
 	}
 
@@ -325,14 +313,14 @@ public class DrivingJobsTests : TestWorld
 	public void ResettingTheRangeRaisesTheTargetsAndRestartsTheClock()
 	{
 		Play(SoloGameMode.ShootingRange);
-		Run("key Z", "wait 0.5", "key Z", "wait 10");
-		Run("call SinglePlayerManager.Reset", "wait 0.5");
+		Do("key Z", "wait 0.5", "key Z", "wait 10");
+		Do("call SinglePlayerManager.Reset", "wait 0.5");
 
 		ShootingRangeMode range = SinglePlayerManager.Instance.shootingRangeMode;
 		Assert.Equal(0, Get<int>(range, "_score"));
 		Assert.Equal(0, range.targetsHit);
 		Assert.Equal(119.5f, Get<float>(range, "_timeRemaining"), 1);
-		Run("key Z");
+		Do("key Z");
 		Assert.Equal("Target hit at 30m", LastHit());
 	}
 
@@ -344,12 +332,12 @@ public class DrivingJobsTests : TestWorld
 	{
 		Play(SoloGameMode.SurvivalMode);
 		SaveGameHandler.instance.SetScore("SurvivalBest", 30, true);
-		int before = Credits();
+		int before = Credits;
 		Set(SinglePlayerManager.Instance.survivalMode, "_timeSurvived", seconds);
-		Run("call \"PhotonSedan(Clone)\" UnityEngine.Rigidbody.MovePosition 0,-60,0", "wait 0.1");
+		Do("call \"PhotonSedan(Clone)\" UnityEngine.Rigidbody.MovePosition 0,-60,0", "wait 0.1");
 
 		Assert.False(SinglePlayerManager.Instance.survivalMode.IsActive());
-		Assert.Equal(before + pay, Credits());
+		Assert.Equal(before + pay, Credits);
 		Assert.Equal(best, SaveGameHandler.instance.GetScore("SurvivalBest"));
 	}
 }

@@ -13,17 +13,9 @@ public class GarageJobsTests : TestWorld
 	/// Boots the game with that many credits and the first-start popups closed.
 	static void Boot(int credits)
 	{
-		PhotonServer.Reset();
-		Host.Scenes.Start();
-		Engine.Run(0.5f);
-		CurrencyManager.Instance.Deposit(credits - (int)CurrencyManager.Instance.CheckBalance());
+		Boot();
+		CurrencyManager.Instance.Deposit(credits - Credits);
 		Run("call MainUIControler.CloseNote");
-	}
-
-	static void Do(params string[] commands)
-	{
-		foreach (string c in commands)
-			Run(c);
 	}
 
 	/// The garage of the host's catalogue: 1 Sedan (owned, equipped), 2 Sports Car (500 credits),
@@ -41,8 +33,6 @@ public class GarageJobsTests : TestWorld
 	}
 
 	static CarInfo Equipped { get { return SaveGameHandler.instance.GetCar(); } }
-
-	static int Credits { get { return (int)CurrencyManager.Instance.CheckBalance(); } }
 
 	static string Popup { get { return Get<UILabel>(Get<Notification>(Object.FindObjectOfType<NotificationPannel>(), "NotificationObject"), "Title").text; } }
 

@@ -10,12 +10,10 @@ public class HostTests : TestWorld
 	[Fact]
 	public void BootShowsTheLandingScreenWithCreditsNameAndLevel()
 	{
-		PhotonServer.Reset();
-		Host.Scenes.Start();
-		Engine.Run(0.5f);
+		Boot();
 
-		string screen = Host.Program.Screen();
-		int credits = (int)CurrencyManager.Instance.CheckBalance();
+		string screen = Screen();
+		int credits = Credits;
 		string name = SaveGameHandler.instance.GetPlayerName();
 		int level = SaveGameHandler.instance.GetPlayerLevel();
 		Assert.Equal(MenuState.Landing, MainUIControler.Instance.GetState());

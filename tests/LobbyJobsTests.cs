@@ -8,19 +8,6 @@ using static Host.Program;
 /// </summary>
 public class LobbyJobsTests : TestWorld
 {
-	static void Boot()
-	{
-		PhotonServer.Reset();
-		Host.Scenes.Start();
-		Engine.Run(0.5f);
-	}
-
-	static void Do(params string[] commands)
-	{
-		foreach (string c in commands)
-			Run(c);
-	}
-
 	static LobbyControler Lobby { get { return Object.FindObjectOfType<LobbyControler>(); } }
 
 	static string RoomName { get { return PhotonNetwork.inRoom ? PhotonNetwork.room.name : null; } }

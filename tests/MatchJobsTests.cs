@@ -17,19 +17,11 @@ public class MatchJobsTests : TestWorld
 	/// on the city map; Bob joins with his car and the 10 s countdown starts. The match lasts seconds.
 	static PhotonPlayer StartMatch(string mode, float seconds, bool bonusDrop = false)
 	{
-		PhotonServer.Reset();
-		Host.Scenes.Start();
-		Engine.Run(0.5f);
+		Boot();
 		Do("call MainUIControler.GoToLobby", "call LobbyControler.Open" + mode, "call LobbyControler.QuickPlay", "wait 3", "join Bob");
 		RandomMatchmaker.Instance.gameMode.modeTimer = seconds;
 		RandomMatchmaker.Instance.BonusDrop = bonusDrop;
 		return PhotonNetwork.otherPlayers[0];
-	}
-
-	static void Do(params string[] commands)
-	{
-		foreach (string c in commands)
-			Run(c);
 	}
 
 	/// Bob's client sets one of his properties.
@@ -42,8 +34,6 @@ public class MatchJobsTests : TestWorld
 	}
 
 	static int Saved(string key) { return SaveGameHandler.instance.GetScore(key); }
-
-	static int Credits { get { return (int)CurrencyManager.Instance.CheckBalance(); } }
 
 	static int XP { get { return SaveGameHandler.instance.GetPlayerXP(); } }
 

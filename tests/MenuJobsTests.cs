@@ -7,20 +7,6 @@ using static Host.Program;
 /// </summary>
 public class MenuJobsTests : TestWorld
 {
-	/// Starts the game as the player does; a second call is a restart on the same data folder.
-	static void Boot()
-	{
-		Engine.Reset();
-		Unibiller.Reset();
-		UnityEngine.Social.Reset();
-		AdmobAdAgent.Reset();
-		MoreGamers.Reset();
-		OneSignal.Reset();
-		PhotonServer.Reset();
-		Host.Scenes.Start();
-		Engine.Run(0.5f);
-	}
-
 	static MenuState State { get { return MainUIControler.Instance.GetState(); } }
 
 	static bool PopupOpen { get { return Get<NotificationPannel>(MainUIControler.Instance, "Notifications").Open; } }

@@ -9,20 +9,6 @@ using static Host.Program;
 /// </summary>
 public class ProgressJobsTests : TestWorld
 {
-	/// Starts the game as the player does (a second call restarts it on the same data folder).
-	static void Boot()
-	{
-		Engine.Reset();
-		Unibiller.Reset();
-		UnityEngine.Social.Reset();
-		OneSignal.Reset();
-		PhotonServer.Reset();
-		Host.Scenes.Start();
-		Engine.Run(0.5f);
-	}
-
-	static int Credits { get { return (int)CurrencyManager.Instance.CheckBalance(); } }
-
 	static string Shown { get { return Screen().Replace("\r", ""); } }
 
 	/// Job 23: driving into the ocean's zone in an online room pays the reward once, plays the popup

@@ -15,25 +15,13 @@ public class SoloModesTests : TestWorld
 	/// Boots the host and starts a mode from the single-player menu, as a player taps it.
 	static void Play(SoloGameMode mode)
 	{
-		PhotonServer.Reset();
-		Host.Scenes.Start();
-		Engine.Run(0.5f);
-		Run("call MainUIControler.GoToSinglePlayer", "call SinglePlayerUI.SelectMode " + mode, "call SinglePlayerUI.Play", "wait 1");
+		Boot();
+		Do("call MainUIControler.GoToSinglePlayer", "call SinglePlayerUI.SelectMode " + mode, "call SinglePlayerUI.Play", "wait 1");
 	}
-
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-			Host.Program.Run(line);
-	}
-
-	static string Screen() { return Host.Program.Screen(); }
 
 	static MenuState State { get { return MainUIControler.Instance.GetState(); } }
 
 	static float Clock { get { return (float)typeof(SoloBowlingMode).GetField("_timeRemaining", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); } }
-
-	static int Credits { get { return (int)CurrencyManager.Instance.CheckBalance(); } }
 
 	/// The balance as the device keeps it.
 	static string Saved { get { return File.ReadAllText(Path.Combine(Engine.DataFolder, "playerprefs.txt")); } }
@@ -43,7 +31,7 @@ public class SoloModesTests : TestWorld
 	static void Knock(int pins)
 	{
 		for (int i = 0; i < pins; i++)
-			Run("call Pin" + i + " UnityEngine.Transform.Rotate 180 0 0");
+			Do("call Pin" + i + " UnityEngine.Transform.Rotate 180 0 0");
 	}
 
 	// ---------------------------------------------------------------- the jobs
@@ -53,16 +41,14 @@ public class SoloModesTests : TestWorld
 	[Fact]
 	public void PickingAModeShowsItsTextsAndPlayStartsItInTheCity()
 	{
-		PhotonServer.Reset();
-		Host.Scenes.Start();
-		Engine.Run(0.5f);
-		Run("call MainUIControler.GoToSinglePlayer", "call SinglePlayerUI.SelectMode TestMode");
+		Boot();
+		Do("call MainUIControler.GoToSinglePlayer", "call SinglePlayerUI.SelectMode TestMode");
 		Assert.Contains("No mode avaliable", Log);
 		Assert.Contains("Drive around the city as you like.", Screen());
 
-		Run("call SinglePlayerUI.SelectMode Bowling");
+		Do("call SinglePlayerUI.SelectMode Bowling");
 		Assert.Contains("Knock down the pins; each pin adds time.", Screen());
-		Run("call SinglePlayerUI.Play", "wait 1");
+		Do("call SinglePlayerUI.Play", "wait 1");
 
 		Assert.Equal(Host.Scenes.City, Application.loadedLevel);
 		Assert.Equal(MenuState.SinglePlayerIngame, State);
@@ -78,11 +64,11 @@ public class SoloModesTests : TestWorld
 	public void CoinHuntCountsTheCoinsAndPaysHalfAtTheEnd()
 	{
 		Play(SoloGameMode.CoinMode);
-		Run("wait 0.5", "touch frontcol SoloGoldCoin(Clone)", "touch frontcol SoloSilverCoin(Clone)",
+		Do("wait 0.5", "touch frontcol SoloGoldCoin(Clone)", "touch frontcol SoloSilverCoin(Clone)",
 			"touch frontcol SoloBronzeCoin(Clone)", "touch PhotonCollider SoloGoldCoin(Clone)");
 		Assert.Contains("Coins: 6", Screen());
 
-		Run("wait 60");
+		Do("wait 60");
 		Assert.Equal(MenuState.SinglePlayerResults, State);
 		Assert.Contains("YOU GOT 6 COINS.", Screen());
 		Assert.Equal(13, Credits);
@@ -96,12 +82,12 @@ public class SoloModesTests : TestWorld
 	public void FlagRunCountsFlagsAddsTimeAndPaysAFlagACredit()
 	{
 		Play(SoloGameMode.FlagMode);
-		Run("touch frontcol SoloFlag(Clone)", "touch frontcol SoloFlag(Clone)", "touch frontcol FlagPoint0");
+		Do("touch frontcol SoloFlag(Clone)", "touch frontcol SoloFlag(Clone)", "touch frontcol FlagPoint0");
 		string hud = Screen();
 		Assert.Contains("Flags: 2", hud);
 		Assert.Contains("02\t\t:08", hud);
 
-		Run("wait 129");
+		Do("wait 129");
 		Assert.Equal(MenuState.SinglePlayerResults, State);
 		Assert.Contains("YOU GOT 2 FLAGS.", Screen());
 		Assert.Equal(12, Credits);
@@ -115,16 +101,16 @@ public class SoloModesTests : TestWorld
 	{
 		Play(SoloGameMode.PinballMode);
 		Assert.Contains("Tries left: 3", Screen());
-		Run("hit " + Ball + " Bumper", "hit " + Ball + " Bumper", "hit " + Ball + " Bumper#2", "hit " + Ball + " Bumper#3",
+		Do("hit " + Ball + " Bumper", "hit " + Ball + " Bumper", "hit " + Ball + " Bumper#2", "hit " + Ball + " Bumper#3",
 			"hit " + Ball + " Bumper#4", "touch " + Ball + " Resetter");
 		Assert.Contains("Tries left: 2", Screen());
 		Assert.Contains("Score: 100", Screen());
 
-		Run("touch " + Ball + " Resetter", "touch " + Ball + " Resetter", "touch " + Ball + " Resetter");
+		Do("touch " + Ball + " Resetter", "touch " + Ball + " Resetter", "touch " + Ball + " Resetter");
 		Assert.Equal(MenuState.SinglePlayerResults, State);
 		Assert.Contains("YOU GOT 100 POINTS.", Screen());
 		Assert.Equal(11, Credits);
-		Run("touch " + Ball + " Resetter");
+		Do("touch " + Ball + " Resetter");
 		Assert.Equal(11, Credits);
 		Assert.Contains("Unibill.currency.Credits\t11", Saved);
 	}
@@ -135,14 +121,14 @@ public class SoloModesTests : TestWorld
 	public void BowlingStrikeScoresTenAndPaysACredit()
 	{
 		Play(SoloGameMode.Bowling);
-		Run("call GameUIControlScript.AccelratorDown", "touch " + Car + " PinZone", "hit " + Car + " Pin0");
+		Do("call GameUIControlScript.AccelratorDown", "touch " + Car + " PinZone", "hit " + Car + " Pin0");
 		Knock(10);
-		Run("wait 4");
+		Do("wait 4");
 		string hud = Screen();
 		Assert.Contains("STRIKE!", hud);
 		Assert.Contains("Score: 10", hud);
 
-		Run("wait 96");
+		Do("wait 96");
 		Assert.Equal(MenuState.SinglePlayerResults, State);
 		Assert.Contains("YOU SCORED 10 |  COINS EARNED: 1.", Screen());
 		Assert.Equal(11, Credits);
@@ -162,7 +148,7 @@ public class SoloModesTests : TestWorld
 	public void MenuOpensThePauseMenuInEveryMode(SoloGameMode mode)
 	{
 		Play(mode);
-		Run("call GameUIControlScript.MenuPresed");
+		Do("call GameUIControlScript.MenuPresed");
 		InGameUI hud = Get<InGameUI>(MainUIControler.Instance, "GameUI");
 		Assert.True(Get<UIWidget>(hud, "PauseMenuWidget").gameObject.activeSelf);
 		Assert.False(Get<UIWidget>(hud, "ScoreMenuWidget").gameObject.activeSelf);
@@ -176,9 +162,9 @@ public class SoloModesTests : TestWorld
 	public void TimedModesEndWhenTheClockRunsOut(SoloGameMode mode, float seconds)
 	{
 		Play(mode);
-		Run("wait " + (seconds - 1.5f));
+		Do("wait " + (seconds - 1.5f));
 		Assert.Equal(MenuState.SinglePlayerIngame, State);
-		Run("wait 1");
+		Do("wait 1");
 		Assert.Equal(MenuState.SinglePlayerResults, State);
 	}
 
@@ -212,9 +198,9 @@ public class SoloModesTests : TestWorld
 	public void RestartZeroesTheScoreAndRefillsTheClock(SoloGameMode mode, string score, string zero, string clock)
 	{
 		Play(mode);
-		Run(score, "wait 4");
+		Do(score, "wait 4");
 		Assert.DoesNotContain(zero, Screen());
-		Run("call GameUIControlScript.Restart");
+		Do("call GameUIControlScript.Restart");
 		string hud = Screen();
 		Assert.Contains(zero, hud);
 		Assert.Contains(clock, hud);
@@ -229,10 +215,10 @@ public class SoloModesTests : TestWorld
 		int[] totals = { 25, 75, 150, 250, 400, 550 };
 		foreach (int total in totals)
 		{
-			Run("hit " + Ball + " Bumper", "wait 0.5");
+			Do("hit " + Ball + " Bumper", "wait 0.5");
 			Assert.Equal(total, SinglePlayerManager.Instance.pinballMode.bumperScore);
 		}
-		Run("touch PhotonCollider Resetter");
+		Do("touch PhotonCollider Resetter");
 		Assert.Equal(3, SinglePlayerManager.Instance.pinballMode.turnsLeft);
 	}
 
@@ -248,16 +234,16 @@ public class SoloModesTests : TestWorld
 		car.boost = 0;
 		car.boostFillRate = 0;
 		Knock(pins);
-		Run("wait 3");
+		Do("wait 3");
 		Assert.Contains("Score: 0", Screen());
 		float clock = Clock;
-		Run("wait 1");
+		Do("wait 1");
 		Assert.Contains(message, Screen());
 		Assert.Contains("Score: " + pins, Screen());
 		Assert.Equal(boost, car.boost);
 		Assert.Equal(clock - 1 + pins, Clock, 1);
 
-		Run("call Pin9 UnityEngine.Transform.Rotate 180 0 0", "wait 4");
+		Do("call Pin9 UnityEngine.Transform.Rotate 180 0 0", "wait 4");
 		Assert.Equal(pins, SoloBowlingMode.GetScore);
 	}
 
@@ -267,7 +253,7 @@ public class SoloModesTests : TestWorld
 	{
 		Play(SoloGameMode.Bowling);
 		SinglePlayerManager.Instance.vehicle.transform.position = new Vector3(0, -101, 0);
-		Run("wait 0.1");
+		Do("wait 0.1");
 		Assert.Equal(MenuState.SinglePlayerResults, State);
 		Assert.Contains("YOU SCORED 0", Screen());
 	}
@@ -281,7 +267,7 @@ public class SoloModesTests : TestWorld
 		for (int i = 0; i < 3; i++)
 		{
 			Vector3 before = flag.position;
-			Run("touch frontcol SoloFlag(Clone)");
+			Do("touch frontcol SoloFlag(Clone)");
 			Assert.NotEqual(before, flag.position);
 		}
 	}

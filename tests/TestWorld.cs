@@ -20,12 +20,17 @@ public abstract class TestWorld : IDisposable
 	{
 		Engine.Reset();
 		Engine.DataFolder = folder;
+		ResetStandIns();
+		Console.SetOut(log);
+	}
+
+	static void ResetStandIns()
+	{
 		Unibiller.Reset();
 		UnityEngine.Social.Reset();
 		AdmobAdAgent.Reset();
 		MoreGamers.Reset();
 		OneSignal.Reset();
-		Console.SetOut(log);
 	}
 
 	public void Dispose()
@@ -38,6 +43,32 @@ public abstract class TestWorld : IDisposable
 
 	/// <summary>What the engine logged; exceptions caught in messages and coroutines show as "Exception:".</summary>
 	protected string Log { get { return log.ToString(); } }
+
+	/// Starts the game through the host's scenes as the player does: the engine and the stand-ins
+	/// start afresh, the data folder is kept, so a second call is a restart on the same data.
+	protected static void Boot()
+	{
+		Engine.Reset();
+		ResetStandIns();
+		PhotonServer.Reset();
+		Host.Scenes.Start();
+		Engine.Run(0.5f);
+	}
+
+	/// Runs the host's commands one after the other.
+	protected static void Do(params string[] commands)
+	{
+		foreach (string c in commands)
+			Host.Program.Run(c);
+	}
+
+	/// What the host shows (see Host.Program.Screen).
+	protected static string Screen()
+	{
+		return Host.Program.Screen();
+	}
+
+	protected static int Credits { get { return (int)CurrencyManager.Instance.CheckBalance(); } }
 
 	protected static void Set(object target, string field, object value)
 	{
