@@ -13,7 +13,7 @@ namespace Host
 {
 	public static class Program
 	{
-		const string Help = "commands: call [object] Type.Method [args] | send object Method | type object text | key KeyCode | touch object trigger | hit object other | wait seconds | screen | join name | leave name | host room mode | network on|off | push \"text\" [credits] | quit";
+		const string Help = "commands: call [object] Type.Method [args] | send object Method | type object text | key KeyCode | touch object trigger | hit object other | wait seconds | screen | join name [room] | leave name | prop name key value | rpc name object Method [args] | spawn name prefab object | host room mode | network on|off | push \"text\" [credits] | quit";
 
 		public static int Main(string[] args)
 		{
@@ -48,8 +48,15 @@ namespace Host
 				case "hit": Engine.Collide(Find(Arg(a, 1)), Find(Arg(a, 2))); break;
 				case "wait": Engine.Run(float.Parse(Arg(a, 1), System.Globalization.CultureInfo.InvariantCulture)); return;
 				case "screen": Console.Write(Screen()); return;
-				case "join": Join(Arg(a, 1)); break;
+				case "join": Join(Arg(a, 1), a.Count > 2 ? a[2] : null); break;
 				case "leave": PhotonServer.Leave(Arg(a, 1)); break;
+				case "prop": Prop(Other(Arg(a, 1)), Arg(a, 2), Arg(a, 3)); break;
+				case "rpc": Rpc(a); break;
+				case "spawn":
+					Transform at = Find(Arg(a, 3)).transform;
+					// Named after its owner, so that commands can tell it from this player's own.
+					PhotonServer.Instantiate(Other(Arg(a, 1)), Arg(a, 2), at.position, at.rotation).name = a[1] + a[2];
+					break;
 				case "network": PhotonServer.reachable = Arg(a, 1) != "off"; break;
 				case "push":
 					Dictionary<string, object> note = new Dictionary<string, object>();
@@ -67,10 +74,10 @@ namespace Host
 			Engine.Step();
 		}
 
-		/// Another player joins the room as a client of this game does: with the properties every client
-		/// publishes (CustomPropertiesHelper.GenerateHashtable) and, once the city map is loaded, its car
-		/// ("<name>Car").
-		static void Join(string name)
+		/// Another player joins the room (the one this client is in when none is named) as a client of this
+		/// game does: with the properties every client publishes (CustomPropertiesHelper.GenerateHashtable)
+		/// and, in this client's room once the city map is loaded, its car ("<name>Car").
+		static void Join(string name, string room)
 		{
 			Hashtable props = new Hashtable();
 			props["state"] = PlayerState.None;
@@ -81,15 +88,53 @@ namespace Host
 			props["currentCar"] = 0;
 			props["zombieID"] = 0;
 			int place = PhotonNetwork.playerList.Length;
-			PhotonPlayer player = PhotonServer.Join(name, null, props);
+			PhotonPlayer player = PhotonServer.Join(name, room, props);
 			Engine.Step();   // the server lets it in
 			MapController map = RandomMatchmaker.Instance ? RandomMatchmaker.Instance.gameMap : null;
-			if (player != null && map != null && Application.loadedLevel == Scenes.City)
+			if (Array.IndexOf(PhotonNetwork.otherPlayers, player) >= 0 && map != null && Application.loadedLevel == Scenes.City)
 			{
 				Transform spawn = map._variedStartPositions[Math.Min(place, map._variedStartPositions.Length - 1)].transform;
 				// Named after its driver, so that commands can tell it from this player's car.
 				PhotonServer.Instantiate(player, Catalogue.Cars[0].GetPrefabName(true), spawn.position, spawn.rotation).name = name + "Car";
 			}
+		}
+
+		/// Another player in this client's room.
+		static PhotonPlayer Other(string name)
+		{
+			PhotonPlayer player = Array.Find(PhotonNetwork.otherPlayers, p => p.name == name);
+			if (player == null) throw new ArgumentException("no other player named " + name + " in the room");
+			return player;
+		}
+
+		/// That player's client sets one of its custom properties, of the type it already has (an int where
+		/// it has none, as the score).
+		static void Prop(PhotonPlayer player, string key, string value)
+		{
+			object old = player.customProperties[key];
+			Hashtable props = new Hashtable();
+			props[key] = Convert(value, old != null ? old.GetType() : typeof(int));
+			PhotonServer.SetPlayerProperties(player, props);
+		}
+
+		/// `rpc name object Method [args]`: that player's client calls the RPC through the object's PhotonView;
+		/// the args are converted to the parameters of the [RPC] method of that name.
+		static void Rpc(List<string> a)
+		{
+			PhotonPlayer sender = Other(Arg(a, 1));
+			PhotonView view = Find(Arg(a, 2)).GetPhotonView();
+			int n = a.Count - 4;
+			foreach (MonoBehaviour script in view.GetComponents<MonoBehaviour>())
+				foreach (MethodInfo m in script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					ParameterInfo[] ps = m.GetParameters();
+					if (m.Name != Arg(a, 3) || !m.IsDefined(typeof(RPC), true) || (ps.Length != n && (ps.Length != n + 1 || ps[n].ParameterType != typeof(PhotonMessageInfo)))) continue;
+					object[] values = new object[n];
+					for (int i = 0; i < n; i++) values[i] = Convert(a[4 + i], ps[i].ParameterType);
+					PhotonServer.RPC(sender, view, m.Name, values);
+					return;
+				}
+			throw new ArgumentException("no [RPC] method " + Arg(a, 3) + " taking " + n + " arguments on " + a[2]);
 		}
 
 		/// A public method on the active component of that type (on the named object where several exist),
@@ -140,6 +185,17 @@ namespace Host
 			if (t.IsEnum) return Enum.Parse(t, s, true);
 			if (t == typeof(GameObject)) return Find(s);
 			if (typeof(Component).IsAssignableFrom(t)) return Find(s).GetComponent(t);
+			if (t == typeof(Hashtable))
+			{
+				// key=value pairs, comma-separated; a whole number is an int
+				Hashtable h = new Hashtable();
+				foreach (string pair in s.Split(','))
+				{
+					int eq = pair.IndexOf('='), i;
+					h[pair.Substring(0, eq)] = int.TryParse(pair.Substring(eq + 1), out i) ? (object)i : pair.Substring(eq + 1);
+				}
+				return h;
+			}
 			if (t == typeof(Vector3)) { string[] v = s.Split(','); return new Vector3((float)Convert(v[0], typeof(float)), (float)Convert(v[1], typeof(float)), (float)Convert(v[2], typeof(float))); }
 			return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 		}

@@ -50,7 +50,8 @@ public class LobbyJobsTests : TestWorld
 		Assert.Equal(ModeType.Random, RandomMatchmaker.Instance.CurrentServerType);
 	}
 
-	/// Job 42: a second tap on the mode lists its rooms; tapping a room joins it.
+	/// Job 42: a second tap on the mode lists its rooms; tapping a room joins it, and the room's
+	/// master client starts the match there.
 	[Fact]
 	public void RoomListJoinsTheTappedRoom()
 	{
@@ -61,6 +62,12 @@ public class LobbyJobsTests : TestWorld
 		Do("call ServerButton(Clone) ServerButtonScript.Clicked", "wait 1");
 		Assert.Equal("Alpha", RoomName);
 		Assert.Equal(MenuState.MultiplayerIngame, MainUIControler.Instance.GetState());
+		Assert.False(PhotonNetwork.isMasterClient);
+
+		Do("rpc \"Alpha host\" RandomMatchmaker SetNextGameMode 1 0", "wait 1");
+		Assert.Contains("Next Mode Coins", Screen());
+		Do("wait 10", "rpc \"Alpha host\" RandomMatchmaker SetGameMode 1 0", "wait 1");
+		Assert.Contains("Coins\n  2:58", Screen().Replace("\r", ""));
 		Assert.DoesNotContain("Exception:", Log);
 	}
 
@@ -86,10 +93,8 @@ public class LobbyJobsTests : TestWorld
 		Assert.True(mine.Headlights.activeSelf);
 		Assert.Contains("Photon: RPC ToggleSound(True) to Bob", Log);
 
-		GameObject bobs = GameObject.Find("BobCar");
-		PhotonServer.RPC(bobs.GetComponent<PhotonView>().owner, bobs.GetComponent<PhotonView>(), "ToggleSound", true);
-		Do("wait 0.1");
-		Assert.True(bobs.GetComponent<HornScript>().Headlights.activeSelf);
+		Do("rpc Bob BobCar ToggleSound true", "wait 0.1");
+		Assert.True(GameObject.Find("BobCar").GetComponent<HornScript>().Headlights.activeSelf);
 		Do("wait 2");
 		Assert.False(mine.Headlights.activeSelf);
 	}
@@ -124,7 +129,7 @@ public class LobbyJobsTests : TestWorld
 		Boot();
 		Do("host Alpha CoinMode", "host Beta FlagMode", "host Gamma CoinMode", "host Full FlagMode");
 		for (int i = 0; i < 5; i++)
-			PhotonServer.Join("P" + i, "Full");
+			Run("join P" + i + " Full");
 		Do("call MainUIControler.GoToLobby");
 		foreach (string b in buttons.Split(' '))
 			Do("call LobbyControler." + b);
@@ -182,7 +187,7 @@ public class LobbyJobsTests : TestWorld
 		Boot();
 		Do("host Alpha CoinMode");
 		for (int i = 0; i < othersInAlpha; i++)
-			PhotonServer.Join("P" + i, "Alpha");
+			Run("join P" + i + " Alpha");
 		Do("call MainUIControler.GoToLobby", "call LobbyControler.OpenMode " + mode, "call LobbyControler.QuickPlay", "wait 1");
 
 		Assert.Equal(room, RoomName);
@@ -196,7 +201,7 @@ public class LobbyJobsTests : TestWorld
 		Boot();
 		Do("host Alpha CoinMode", "call MainUIControler.GoToLobby", "call LobbyControler.OpenCoin", "call LobbyControler.OpenCoin");
 		for (int i = 0; i < 5; i++)
-			PhotonServer.Join("P" + i, "Alpha");
+			Run("join P" + i + " Alpha");
 		Do("call ServerButton(Clone) ServerButtonScript.Clicked", "wait 1");
 
 		Assert.False(PhotonNetwork.inRoom);

@@ -1,5 +1,4 @@
 using System.Reflection;
-using ExitGames.Client.Photon;
 using UnityEngine;
 using Xunit;
 using static Host.Program;
@@ -7,7 +6,7 @@ using static Host.Program;
 /// <summary>
 /// Jobs 44-49, 51 and 52 (the five online modes, the cargo drop, the results, the score menu)
 /// through the host's scenes, against the Photon stand-in's in-process server, where the test
-/// plays Bob's client; then the ranking, reward and mode rotation rules they rest on.
+/// plays Bob's client with the host's commands; then the ranking, reward and mode rotation rules they rest on.
 /// </summary>
 public class MatchJobsTests : TestWorld
 {
@@ -15,22 +14,12 @@ public class MatchJobsTests : TestWorld
 
 	/// Boots the menu, picks the mode in the lobby and quick-plays into a room of this player's own
 	/// on the city map; Bob joins with his car and the 10 s countdown starts. The match lasts seconds.
-	static PhotonPlayer StartMatch(string mode, float seconds, bool bonusDrop = false)
+	static void StartMatch(string mode, float seconds, bool bonusDrop = false)
 	{
 		Boot();
 		Do("call MainUIControler.GoToLobby", "call LobbyControler.Open" + mode, "call LobbyControler.QuickPlay", "wait 3", "join Bob");
 		RandomMatchmaker.Instance.gameMode.modeTimer = seconds;
 		RandomMatchmaker.Instance.BonusDrop = bonusDrop;
-		return PhotonNetwork.otherPlayers[0];
-	}
-
-	/// Bob's client sets one of his properties.
-	static void BobSets(PhotonPlayer bob, string key, object value)
-	{
-		Hashtable props = new Hashtable();
-		props[key] = value;
-		PhotonServer.SetPlayerProperties(bob, props);
-		Engine.Step();
 	}
 
 	static int Saved(string key) { return SaveGameHandler.instance.GetScore(key); }
@@ -42,9 +31,8 @@ public class MatchJobsTests : TestWorld
 	[Fact]
 	public void CoinMatchScoresCoinsAndPaysTheWinnerTheLeadBonus()
 	{
-		PhotonPlayer bob = StartMatch("Coin", 20);
-		Do("wait 15.5", "touch " + Front + " GoldCoin(Clone)", "touch " + Front + " SilverCoin(Clone)");
-		BobSets(bob, "score", 1);
+		StartMatch("Coin", 20);
+		Do("wait 15.5", "touch " + Front + " GoldCoin(Clone)", "touch " + Front + " SilverCoin(Clone)", "prop Bob score 1");
 		Engine.Run(5);   // the board is redrawn with the next wave
 		Assert.Contains("5 : Coins", Screen());
 		Assert.Contains("5 - Guest | 1 - Bob", Screen());
@@ -86,8 +74,8 @@ public class MatchJobsTests : TestWorld
 	[Fact]
 	public void InfectionMatchTagEndsItAndPaysTheHostZombie()
 	{
-		PhotonPlayer bob = StartMatch("Infection", 60);
-		BobSets(bob, "state", PlayerState.Survivor);
+		StartMatch("Infection", 60);
+		Run("prop Bob state Survivor");
 		Engine.Run(9.9f);
 		Random.seed = 2;   // the draw of the host zombie picks this player
 		Engine.Run(5.6f);   // the start, and the spawn blink over
@@ -96,9 +84,7 @@ public class MatchJobsTests : TestWorld
 
 		Run("touch ZombieEffect BobCar/PhotonCollider");
 		Assert.Contains("RPC ReceiveZombieHitTest", Log);
-		BobSets(bob, "state", PlayerState.Zombie);
-		PhotonServer.RPC(bob, PhotonController.Instance.playerCar.GetPhotonView(), "GiveZombieScores", PhotonNetwork.player.ID);
-		Engine.Step();
+		Do("prop Bob state Zombie", "rpc Bob PhotonSedan(Clone) GiveZombieScores 1");
 		Assert.Contains("Bob | was tagged!", Screen());
 
 		Engine.Run(2.5f);
@@ -134,21 +120,19 @@ public class MatchJobsTests : TestWorld
 	[Fact]
 	public void DeathmatchHitsScoreAndSpinTheHitCar()
 	{
-		PhotonPlayer bob = StartMatch("Deathmatch", 20);
+		StartMatch("Deathmatch", 20);
 		Do("wait 16", "call GameUIControlScript.FireShot", "touch PhotonShurikenTest(Clone) BobCar/PhotonCollider");
 		Assert.Contains("RPC PlayerHit", Log);
-		PhotonServer.RPC(bob, RandomMatchmaker.Instance.shootingMode.weaponGOs[0].GetPhotonView(), "AddScore");
-		Engine.Run(0.5f);
+		Do("rpc Bob PhotonShurikenTest(Clone) AddScore", "wait 0.5");
 		Assert.Contains("1 : Hits", Screen());
 
+		// This player drives up to Bob's car; Bob equips his shuriken (it rides ahead of his car),
+		// throws it and his client reports the hit on this car.
 		GameObject car = PhotonController.Instance.playerCar;
-		GameObject bobs = PhotonServer.Instantiate(bob, "PhotonShurikenTest", car.transform.position, Quaternion.identity);
-		Engine.Step();
-		bobs.transform.position = car.transform.position;
-		Hashtable hit = new Hashtable();
-		hit["viewID"] = car.GetPhotonView().viewID;
-		PhotonServer.RPC(bob, bobs.GetPhotonView(), "PlayerHit", hit);
-		Engine.Step();
+		Vector3 near = GameObject.Find("BobCar").transform.position + new Vector3(0, 0, 10);
+		Do("call \"PhotonSedan(Clone)\" UnityEngine.Rigidbody.MovePosition " + near.x + "," + near.y + "," + near.z,
+			"spawn Bob PhotonShurikenTest BobCar", "rpc Bob BobPhotonShurikenTest EquippedByOther", "rpc Bob BobPhotonShurikenTest FiredByOther",
+			"rpc Bob BobPhotonShurikenTest PlayerHit viewID=" + car.GetPhotonView().viewID);
 		Assert.False(car.GetComponent<VehicleParent>().enabled);
 		Assert.Contains("RPC AddScore() to Bob", Log);
 
@@ -186,9 +170,8 @@ public class MatchJobsTests : TestWorld
 	[Fact]
 	public void ResultsPaySecondPlaceAndLeadToTheNextCountdown()
 	{
-		PhotonPlayer bob = StartMatch("Coin", 15);
-		Do("wait 15.5", "touch " + Front + " BronzeCoin(Clone)");
-		BobSets(bob, "score", 4);
+		StartMatch("Coin", 15);
+		Do("wait 15.5", "touch " + Front + " BronzeCoin(Clone)", "prop Bob score 4");
 		int credits = Credits;
 		Engine.Run(12);
 		string screen = Screen();
@@ -211,14 +194,13 @@ public class MatchJobsTests : TestWorld
 	[Fact]
 	public void ScoreMenuShowsTheRankingInTheRound()
 	{
-		PhotonPlayer bob = StartMatch("Coin", 30);
+		StartMatch("Coin", 30);
 		Do("key Escape");
 		Assert.Contains("Waiting for round to start", Screen());
 		Do("call InGameUI.CloseScoreMenu");
 		Assert.DoesNotContain("Waiting for round to start", Screen());
 
-		BobSets(bob, "score", 2);
-		Do("wait 10", "call GameUIControlScript.MenuPresed");
+		Do("prop Bob score 2", "wait 10", "call GameUIControlScript.MenuPresed");
 		string screen = Screen();
 		Assert.Contains("1 |  | [8CF667]2[-]", screen);
 		Assert.Contains("Bob |  | [8CF667]Guest[-]", screen);
@@ -236,10 +218,7 @@ public class MatchJobsTests : TestWorld
 		Host.Scenes.Start();
 		Do("wait 0.5", "call RandomMatchmaker.JoinRandomGame", "wait 3");
 		for (int i = 0; i < others.Length; i++)
-		{
-			Run("join P" + i);
-			BobSets(PhotonNetwork.playerList[i + 1], "score", others[i]);
-		}
+			Do("join P" + i, "prop P" + i + " score " + others[i]);
 		PhotonNetwork.player.SetScore(mine);
 		Engine.Step();
 	}
