@@ -1,5 +1,5 @@
 // The catalogue that CarData holds in the inspector: a few cars (the starter car with old ID 0, one for
-// credits, one for cash, one for credits or cash, one promo), the preset colours and the patterns (the
+// credits, one for cash, one for credits or cash, two promo), the preset colours and the patterns (the
 // gold and silver finishes first, as CarData.GetRandomPatternResults expects).
 using UnityEngine;
 using static Host.Inspector;
@@ -21,6 +21,7 @@ namespace Host
 			NewCar("Muscle Car", 2, Vehicles.MuscleCar, 0, TransactionType.IAP, "Blue"),
 			NewCar("Tank", 3, Vehicles.Tank, 2000, TransactionType.Multi, "Green"),
 			NewCar("Tube Buggy", 4, Vehicles.TubeBuggy, 0, TransactionType.None, "Yellow"),
+			NewCar("FaceBook Thumb", 5, Vehicles.FaceBookThumb, 0, TransactionType.None, "Blue"),
 		};
 
 		static Car NewCar(string name, int id, Vehicles type, int price, TransactionType purchase, string colour)

@@ -99,9 +99,7 @@ public class CoinMode : BaseMode {
 
         }
 
-        // Stores this round's score under "CoinBest" every time, whether or not it beats the
-        // earlier best.
-        SaveGameHandler.instance.SetScore("CoinBest", PhotonNetwork.player.GetScore());
+        SaveGameHandler.instance.SetScore("CoinBest", PhotonNetwork.player.GetScore(), true, true);
     }
 	
 	protected override void Update()

@@ -388,6 +388,7 @@ public class InGameUI : MonoBehaviour
     /*Score Loop*/
     public void ShowGameOver()
     {
+        ResetCountdown();
         CountDownLable.text = "Game Over";
     }
 

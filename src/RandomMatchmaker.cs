@@ -220,6 +220,7 @@ public class RandomMatchmaker : Photon.MonoBehaviour
         gameMode.ModeActive = false;
         gameMode = coinMode;
         nextGameMode = ModeType.Random;
+        nextGameModeTimer = -1;
     }
 
     void SetRoomOptions()

@@ -678,7 +678,7 @@ public class VehicleParent : MonoBehaviour
 			boost = Mathf.Max(0, boost - boostBurnRate * 0.1f * Time.fixedDeltaTime);
 			_rigidbody.AddForce(norm.forward * boostForce * boostPower, ForceMode.Acceleration);
 		}
-		else
+		else if (!_boostButton && !_boostKey)
 		{
 			boost = Mathf.Min(1, boost + boostFillRate * 0.1f * Time.fixedDeltaTime);
 		}

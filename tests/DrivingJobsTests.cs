@@ -128,6 +128,19 @@ public class DrivingJobsTests : TestWorld
 		Assert.DoesNotContain("Exception:", Log);
 	}
 
+	/// Job 38: boost held on an empty tank gives no push; released, the tank refills.
+	[Fact]
+	public void AnEmptyTankWithBoostHeldGivesNoBoost()
+	{
+		VehicleParent car = Play(SoloGameMode.FreeRoam);
+		Do("call GameUIControlScript.BoostOn", "wait 6");
+		Vector3 speed = car.GetComponent<Rigidbody>().velocity;
+		Do("wait 2");
+		Assert.Equal(speed, car.GetComponent<Rigidbody>().velocity);
+		Do("call GameUIControlScript.BoostOff", "wait 1");
+		Assert.True(car.boost > 0);
+	}
+
 	/// Job 39: a car that falls below the map's limit is put back at the start, stopped and
 	/// marked as crashed; just above the limit it is left alone, and bowling never respawns.
 	[Theory]

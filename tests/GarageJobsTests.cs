@@ -19,7 +19,7 @@ public class GarageJobsTests : TestWorld
 	}
 
 	/// The garage of the host's catalogue: 1 Sedan (owned, equipped), 2 Sports Car (500 credits),
-	/// 3 Muscle Car (cash), 4 Tank (2000 credits or cash), 5 Tube Buggy (promo).
+	/// 3 Muscle Car (cash), 4 Tank (2000 credits or cash), 5 Tube Buggy, 6 FaceBook Thumb (promo).
 	static void OpenGarage()
 	{
 		Do("call MainUIControler.GoToGarage", "wait 0.1");
@@ -282,7 +282,7 @@ public class GarageJobsTests : TestWorld
 		Assert.Equal(510, Credits);
 
 		Do("call MainUIControler.RestoreTransactions");
-		Assert.Equal("Transactions Restored Failed", Popup);
+		Assert.Equal("Transactions Restored", Popup);
 	}
 
 	/// Job 22: after an online match the results screen offers the equipped car, a decal the car

@@ -82,6 +82,16 @@ public class LobbyJobsTests : TestWorld
 		Assert.DoesNotContain("Exception:", Log);
 	}
 
+	/// Job 43: leaving in the next-mode countdown and quick-playing again, the next join starts a mode.
+	[Fact]
+	public void QuickPlayAfterLeavingInTheCountdownStartsAMode()
+	{
+		Boot();
+		Do("call LobbyControler.QuickPlay", "wait 1", "join Bob", "wait 3", "call InGameUI.OpenQuit", "call NotificationPannel.ActivateQuitEvent",
+			"wait 1", "call LobbyControler.OpenFlag", "call LobbyControler.QuickPlay", "wait 1", "join Carol", "wait 1");
+		Assert.Contains("Next Mode Capture The Flag", Screen());
+	}
+
 	/// Job 50: the horn lights this car and goes to the other players; another player's horn
 	/// lights that player's car here. The online car reached the touch controls.
 	[Fact]

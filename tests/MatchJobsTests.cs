@@ -47,6 +47,16 @@ public class MatchJobsTests : TestWorld
 		Assert.DoesNotContain("Exception:", Log);
 	}
 
+	/// Job 44: a round below the saved best keeps the best.
+	[Fact]
+	public void CoinMatchKeepsTheBestScore()
+	{
+		StartMatch("Coin", 15);
+		SaveGameHandler.instance.SetScore("CoinBest", 5);
+		Do("wait 15.5", "touch " + Front + " BronzeCoin(Clone)", "wait 12");
+		Assert.Equal(5, Saved("CoinBest"));
+	}
+
 	/// Job 45: driving into the flag scores a point and moves it to another flag point; the win and
 	/// the best score are saved.
 	[Fact]

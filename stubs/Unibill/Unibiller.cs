@@ -96,7 +96,7 @@ public static class Unibiller
 	{
 		Debug.Log("Unibill: restoring transactions: nothing to restore");
 		if (onTransactionsRestored != null)
-			onTransactionsRestored(false);
+			onTransactionsRestored(true);
 	}
 
 	public static int GetPurchaseCount(PurchasableItem item)
