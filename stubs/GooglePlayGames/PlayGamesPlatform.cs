@@ -1,7 +1,7 @@
 // Stand-in for the Google Play Games plugin (GooglePlayGames, GooglePlayGames.BasicApi): the Play
 // Games platform, kept in memory like Unity's Local platform it builds on. Activate makes it
-// Social.Active; not signed in at start; LoadScores answers with the scores reported to it;
-// ShowLeaderboardUI prints.
+// Social.Active; not signed in at start; LoadScores answers on a later frame; ShowLeaderboardUI
+// prints the scores reported to it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -52,42 +52,16 @@ namespace GooglePlayGames
 			Debug.Log("PlayGames: leaderboard " + leaderboardId + ": " + shown);
 		}
 
-		/// <summary>
-		/// Answers on a later frame with the local player's best score on that board, the only
-		/// entry this platform knows; not signed in, the answer is not valid and empty.
-		/// </summary>
+		/// <summary>Answers on a later frame; the game only checks that an answer came.</summary>
 		public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
 			LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
 		{
-			LeaderboardScoreData data = new LeaderboardScoreData(leaderboardId, localUser.authenticated);
-			long best;
-			if (data.Valid && rowCount > 0 && scores.TryGetValue(leaderboardId, out best))
-			{
-				data.PlayerScore = new Score(leaderboardId, best, localUser.id, 1);
-				data.Scores = new IScore[] { data.PlayerScore };
-			}
-			Later(() => callback(data));
+			Later(() => callback(new LeaderboardScoreData()));
 		}
 
 		class Leaderboard : ILeaderboard
 		{
 			public string id { get; set; }
-		}
-
-		class Score : IScore
-		{
-			public Score(string board, long value, string user, int rank)
-			{
-				leaderboardID = board;
-				this.value = value;
-				userID = user;
-				this.rank = rank;
-			}
-
-			public string leaderboardID { get; private set; }
-			public long value { get; private set; }
-			public string userID { get; private set; }
-			public int rank { get; private set; }
 		}
 	}
 }
@@ -96,36 +70,22 @@ namespace GooglePlayGames.BasicApi
 {
 	public enum LeaderboardStart
 	{
-		TopScores,
 		PlayerCentered
 	}
 
 	public enum LeaderboardCollection
 	{
-		Public,
-		Social
+		Public
 	}
 
 	public enum LeaderboardTimeSpan
 	{
-		Daily,
-		Weekly,
 		AllTime
 	}
 
+	/// <summary>What LoadScores answers; the game reads none of its entries.</summary>
 	public class LeaderboardScoreData
 	{
-		public LeaderboardScoreData(string id, bool valid)
-		{
-			Id = id;
-			Valid = valid;
-			Scores = new IScore[0];
-		}
-
-		public string Id { get; private set; }
-		public bool Valid { get; private set; }
-		public IScore PlayerScore { get; internal set; }
-		public IScore[] Scores { get; internal set; }
 	}
 
 	public class PlayGamesClientConfiguration

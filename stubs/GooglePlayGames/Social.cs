@@ -1,6 +1,6 @@
 // Stand-in for Unity's social API (UnityEngine.Social and UnityEngine.SocialPlatforms): the
-// active platform, its local user, and the scores and achievement progress reported, kept in
-// memory. Before Play Games is activated, Social.Active is Unity's built-in Local platform.
+// active platform, its local user, and the scores reported, kept in memory (achievement progress
+// is printed). Before Play Games is activated, Social.Active is Unity's built-in Local platform.
 // Nobody is signed in at start; Authenticate signs in a local player on the next frame, as the
 // service answers later.
 using System;
@@ -64,27 +64,17 @@ namespace UnityEngine.SocialPlatforms
 		string id { get; set; }
 	}
 
-	public interface IScore
-	{
-		string leaderboardID { get; }
-		long value { get; }
-		string userID { get; }
-		int rank { get; }
-	}
-
 	/// <summary>
-	/// Unity's built-in platform, in memory: one local player, the best score per board and the
-	/// highest progress per achievement.
+	/// Unity's built-in platform, in memory: one local player and the best score per board.
 	/// </summary>
 	public class Local : ISocialPlatform
 	{
 		internal readonly Dictionary<string, long> scores = new Dictionary<string, long>();
-		internal readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
 		readonly LocalUser user;
 
 		public Local()
 		{
-			user = new LocalUser(this);
+			user = new LocalUser();
 		}
 
 		public ILocalUser localUser { get { return user; } }
@@ -93,12 +83,7 @@ namespace UnityEngine.SocialPlatforms
 		{
 			bool ok = user.authenticated;
 			if (ok)
-			{
-				double old;
-				if (!achievements.TryGetValue(achievementID, out old) || progress > old)
-					achievements[achievementID] = progress;
 				Debug.Log("Social: achievement " + achievementID + " progress " + progress);
-			}
 			Answer(callback, ok);
 		}
 
@@ -139,14 +124,8 @@ namespace UnityEngine.SocialPlatforms
 
 		class LocalUser : ILocalUser
 		{
-			readonly Local platform;
 			bool signedIn;
 			Texture2D avatar;
-
-			public LocalUser(Local platform)
-			{
-				this.platform = platform;
-			}
 
 			public bool authenticated { get { return signedIn; } }
 			public string userName { get { return signedIn ? "Local Player" : string.Empty; } }

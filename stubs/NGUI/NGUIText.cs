@@ -6,7 +6,5 @@ public static class NGUIText
 		Automatic,
 		Left,
 		Center,
-		Right,
-		Justified,
 	}
 }

@@ -80,23 +80,5 @@ public class UIButtonColor : MonoBehaviour
 	}
 }
 
-/// <summary>A clickable button. It is enabled while the behaviour is enabled and its collider (if any) is on.</summary>
-public class UIButton : UIButtonColor
-{
-	public bool isEnabled
-	{
-		get
-		{
-			if (!enabled) return false;
-			Collider col = GetComponent<Collider>();
-			return col == null || col.enabled;
-		}
-		set
-		{
-			Collider col = GetComponent<Collider>();
-			if (col != null) col.enabled = value;
-			else enabled = value;
-			SetState(value ? State.Normal : State.Disabled);
-		}
-	}
-}
+/// <summary>A clickable button.</summary>
+public class UIButton : UIButtonColor { }

@@ -8,9 +8,6 @@ public class UICamera : MonoBehaviour
 	/// <summary>The enabled event cameras, first enabled first.</summary>
 	public static List<UICamera> list = new List<UICamera>();
 
-	/// <summary>The camera that handled the current event (none here, as no events are sent).</summary>
-	public static Camera currentCamera = null;
-
 	public Camera cachedCamera
 	{
 		get { return GetComponent<Camera>(); }
@@ -42,7 +39,6 @@ public class UICamera : MonoBehaviour
 
 public class UIViewport : MonoBehaviour
 {
-	public Camera sourceCamera;
 	public Transform topLeft;
 	public Transform bottomRight;
 	public float fullSize = 1f;

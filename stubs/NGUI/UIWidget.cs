@@ -1,5 +1,5 @@
 // Stand-in for the NGUI 3.x UI library: the widgets (UIRect, UIWidget, UILabel, UISprite, UITexture, UIPanel).
-// They keep their text, colour, alpha and sizes; nothing is drawn.
+// They keep their text, colour and alpha; nothing is drawn.
 using UnityEngine;
 
 /// <summary>Base of widgets and panels: anything with an alpha that a TweenAlpha can fade.</summary>
@@ -8,13 +8,10 @@ public abstract class UIRect : MonoBehaviour
 	public abstract float alpha { get; set; }
 }
 
-/// <summary>A rectangle of the UI with a colour (its alpha is the colour's alpha), a size and a draw depth.</summary>
+/// <summary>A rectangle of the UI with a colour (its alpha is the colour's alpha).</summary>
 public class UIWidget : UIRect
 {
 	[SerializeField] protected Color mColor = Color.white;
-	[SerializeField] protected int mWidth = 100;
-	[SerializeField] protected int mHeight = 100;
-	[SerializeField] protected int mDepth = 0;
 
 	public Color color
 	{
@@ -27,31 +24,12 @@ public class UIWidget : UIRect
 		get { return mColor.a; }
 		set { Color c = mColor; c.a = value; mColor = c; }
 	}
-
-	public int width
-	{
-		get { return mWidth; }
-		set { mWidth = value; }
-	}
-
-	public int height
-	{
-		get { return mHeight; }
-		set { mHeight = value; }
-	}
-
-	public int depth
-	{
-		get { return mDepth; }
-		set { mDepth = value; }
-	}
 }
 
 /// <summary>A text widget.</summary>
 public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
-	[SerializeField] int mFontSize = 16;
 	[SerializeField] NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
 
 	/// <summary>The text shown; null is kept as an empty string. It may hold NGUI markup such as [FF0000]..[-].</summary>
@@ -59,12 +37,6 @@ public class UILabel : UIWidget
 	{
 		get { return mText; }
 		set { mText = value ?? ""; }
-	}
-
-	public int fontSize
-	{
-		get { return mFontSize; }
-		set { mFontSize = value; }
 	}
 
 	public NGUIText.Alignment alignment
@@ -90,36 +62,22 @@ public class UISprite : UIWidget
 public class UITexture : UIWidget
 {
 	[SerializeField] Texture mTexture;
-	[SerializeField] Material mMat;
 
 	public Texture mainTexture
 	{
 		get { return mTexture; }
 		set { mTexture = value; }
 	}
-
-	public Material material
-	{
-		get { return mMat; }
-		set { mMat = value; }
-	}
 }
 
-/// <summary>The container that would draw the widgets below it; here it only holds its alpha and depth.</summary>
+/// <summary>The container that would draw the widgets below it; here it only holds its alpha.</summary>
 public class UIPanel : UIRect
 {
 	[SerializeField] float mAlpha = 1f;
-	[SerializeField] int mDepth = 0;
 
 	public override float alpha
 	{
 		get { return mAlpha; }
 		set { mAlpha = Mathf.Clamp01(value); }
-	}
-
-	public int depth
-	{
-		get { return mDepth; }
-		set { mDepth = value; }
 	}
 }

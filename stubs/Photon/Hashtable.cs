@@ -6,9 +6,6 @@ namespace ExitGames.Client.Photon
 {
 	public class Hashtable : Dictionary<object, object>
 	{
-		public Hashtable() { }
-		public Hashtable(int x) : base(x) { }
-
 		public new object this[object key]
 		{
 			get { object value; TryGetValue(key, out value); return value; }

@@ -16,10 +16,6 @@ public static class PhotonNetwork
 	public static string gameVersion;
 	public static bool autoJoinLobby = true;
 	public static bool automaticallySyncScene;
-	public static bool isMessageQueueRunning = true;
-	public static int sendRate = 20;
-	public static int sendRateOnSerialize = 10;
-	public static PhotonLogLevel logLevel = PhotonLogLevel.ErrorsOnly;
 
 	static PeerState state = PeerState.PeerCreated;
 	static bool initialConnect;
@@ -36,7 +32,6 @@ public static class PhotonNetwork
 		gameVersion = null;
 		autoJoinLobby = true;
 		automaticallySyncScene = false;
-		isMessageQueueRunning = true;
 		state = PeerState.PeerCreated;
 		initialConnect = false;
 		local = new PhotonPlayer(true, -1, string.Empty);
@@ -82,7 +77,6 @@ public static class PhotonNetwork
 			return n;
 		}
 	}
-	public static int countOfRooms { get { return PhotonServer.rooms.Count; } }
 	public static double time { get { return Time.time; } }
 	public static int GetPing() { return PhotonServer.ping; }
 
@@ -374,12 +368,6 @@ public static class PhotonNetwork
 	{
 		SetLevelInPropsIfSynced(levelNumber);
 		Application.LoadLevel(levelNumber);
-	}
-
-	public static void LoadLevel(string levelName)
-	{
-		SetLevelInPropsIfSynced(levelName);
-		Application.LoadLevel(levelName);
 	}
 
 	static void SetLevelInPropsIfSynced(object level)

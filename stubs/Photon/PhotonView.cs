@@ -13,7 +13,7 @@ namespace Photon
 	}
 }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others, MasterClient, AllBuffered, AllViaServer, AllBufferedViaServer }
 
 public class PhotonView : Photon.MonoBehaviour
 {
@@ -101,24 +101,8 @@ public class PhotonMessageInfo
 	}
 }
 
-/// The values a view writes (isWriting) or reads in OnPhotonSerializeView, in order.
-public class PhotonStream
-{
-	readonly bool write;
-	readonly List<object> data = new List<object>();
-	int readIndex;
-
-	public PhotonStream(bool write, object[] incomingData)
-	{
-		this.write = write;
-		if (incomingData != null) data.AddRange(incomingData);
-	}
-
-	public bool isWriting { get { return write; } }
-	public bool isReading { get { return !write; } }
-	public void SendNext(object obj) { data.Add(obj); }
-	public object ReceiveNext() { return data[readIndex++]; }
-}
+/// What OnPhotonSerializeView would write or read; in-process nothing is serialized.
+public class PhotonStream { }
 
 /// Synchronise a transform / a rigidbody over the view beside them; src only removes them from solo cars, and
 /// in-process there is nothing to send.

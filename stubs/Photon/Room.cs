@@ -48,16 +48,11 @@ public class Room : RoomInfo
 	{
 		nameField = roomName;
 		maxPlayersField = options.maxPlayers;
-		openField = options.isOpen;
-		visibleField = options.isVisible;
 		if (options.customRoomProperties != null) PhotonPlayer.Merge(customPropertiesField, options.customRoomProperties);
 		propertiesListedInLobby = options.customRoomPropertiesForLobby ?? new string[0];
 		lobby = typedLobby;
 	}
 
-	public new int maxPlayers { get { return maxPlayersField; } set { maxPlayersField = value; } }
-	public new bool open { get { return openField; } set { openField = value; } }
-	public new bool visible { get { return visibleField; } set { visibleField = value; } }
 	public string[] propertiesListedInLobby { get; set; }
 
 	/// Merges the properties (a null value removes the key) and tells every script with
@@ -96,8 +91,6 @@ public class Room : RoomInfo
 public class RoomOptions
 {
 	public int maxPlayers;
-	public bool isOpen = true;
-	public bool isVisible = true;
 	public Hashtable customRoomProperties;
 	public string[] customRoomPropertiesForLobby = new string[0];
 }
@@ -110,7 +103,6 @@ public class TypedLobby
 	public static readonly TypedLobby Default = new TypedLobby();
 
 	public TypedLobby() { Name = string.Empty; Type = LobbyType.Default; }
-	public TypedLobby(string name, LobbyType type) { Name = name ?? string.Empty; Type = type; }
 
 	internal static bool Same(TypedLobby a, TypedLobby b) { return (a.Name ?? "") == (b.Name ?? "") && a.Type == b.Type; }
 }

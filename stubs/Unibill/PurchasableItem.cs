@@ -23,7 +23,6 @@ public class PurchasableItem
 	public string name { get; private set; }
 	public string description { get; private set; }
 	public string localizedPriceString { get; private set; }
-	public string localizedTitle { get { return name; } }
 	public string localizedDescription { get { return description; } }
 	public bool AvailableToPurchase { get { return true; } }
 }

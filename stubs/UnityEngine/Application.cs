@@ -8,9 +8,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
-		WindowsEditor = 7, IPhonePlayer = 8, XBOX360 = 10, PS3 = 9, Android = 11, NaCl = 12, LinuxPlayer = 13,
-		FlashPlayer = 15, WebGLPlayer = 17, MetroPlayerX86 = 18, WP8Player = 20, BlackBerryPlayer = 22, TizenPlayer = 23,
+		OSXWebPlayer = 3, WindowsWebPlayer = 5, LinuxPlayer = 13,
 	}
 
 	public static class Application
@@ -21,20 +19,16 @@ namespace UnityEngine
 
 		public static int loadedLevel { get { return loadedLevelValue; } }
 		public static string loadedLevelName { get { return loadedLevelNameValue; } }
-		public static bool isLoadingLevel { get { return Engine.pendingLoad != null; } }
 		/// The level is loaded at the end of the frame: the current objects go (but DontDestroyOnLoad ones), the
 		/// level's builder runs, then OnLevelWasLoaded(index) goes to every script.
 		public static void LoadLevel(int index) { Engine.RequestLoad(index, false, null); }
 		public static void LoadLevel(string name) { Engine.RequestLoad(Engine.LevelIndex(name), false, null); }
 		public static AsyncOperation LoadLevelAsync(int index) { AsyncOperation op = new AsyncOperation(); Engine.RequestLoad(index, false, op); return op; }
-		public static AsyncOperation LoadLevelAsync(string name) { return LoadLevelAsync(Engine.LevelIndex(name)); }
 		public static AsyncOperation LoadLevelAdditiveAsync(int index) { AsyncOperation op = new AsyncOperation(); Engine.RequestLoad(index, true, op); return op; }
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return LoadLevelAdditiveAsync(Engine.LevelIndex(name)); }
 
 		public static string persistentDataPath { get { return Engine.DataFolder; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isMobilePlatform { get { return false; } }
-		public static string version { get { return "1.0"; } }
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static void OpenURL(string url) { Console.WriteLine("[Application] OpenURL " + url); }

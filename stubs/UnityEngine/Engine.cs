@@ -19,7 +19,7 @@ namespace UnityEngine
 		static readonly Dictionary<int, KeyValuePair<string, Action>> levels = new Dictionary<int, KeyValuePair<string, Action>>();
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
-		internal class InvokeEntry { public MonoBehaviour owner; public string method; public double at; public float repeat; }
+		internal class InvokeEntry { public MonoBehaviour owner; public string method; public double at; }
 		internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, double>> toDestroy = new List<KeyValuePair<Object, double>>();
@@ -63,7 +63,6 @@ namespace UnityEngine
 			Application.ResetState();
 			AudioListener.volume = 1f;
 			QualitySettings.SetQualityLevel(3);
-			Physics.gravity = new Vector3(0f, -9.81f, 0f);
 			Physics.solverIterationCount = 6;
 			PlayerPrefs.Flush();
 			PlayerPrefs.Forget();
@@ -126,8 +125,8 @@ namespace UnityEngine
 		public static void Collide(GameObject a, GameObject b)
 		{
 			Collider ca = ColliderOf(a), cb = ColliderOf(b);
-			SendContact(a, "OnCollisionEnter", Collision.Between(a, ca, b, cb));
-			SendContact(b, "OnCollisionEnter", Collision.Between(b, cb, a, ca));
+			SendContact(a, "OnCollisionEnter", Collision.Between(a, ca, b));
+			SendContact(b, "OnCollisionEnter", Collision.Between(b, cb, a));
 		}
 		static Collider ColliderOf(GameObject g) { Collider c = g.GetComponent<Collider>(); return c != null ? c : g.GetComponentInChildren<Collider>(); }
 		static void SendContact(GameObject g, string message, object arg)
@@ -336,10 +335,10 @@ namespace UnityEngine
 
 		// ---- Invoke
 
-		internal static void AddInvoke(MonoBehaviour b, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour b, string method, float time)
 		{
 			if (FindMethod(b.GetType(), method) == null) { Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + method + " couldn't be called."); return; }
-			invokes.Add(new InvokeEntry { owner = b, method = method, at = Time.timeD + Math.Max(0f, time), repeat = repeat });
+			invokes.Add(new InvokeEntry { owner = b, method = method, at = Time.timeD + Math.Max(0f, time) });
 		}
 		static void RunInvokes()
 		{
@@ -347,7 +346,7 @@ namespace UnityEngine
 			{
 				if (i.at > Time.timeD + 1e-6 || !invokes.Contains(i)) continue;
 				if (i.owner.destroyed) { invokes.Remove(i); continue; }
-				if (i.repeat > 0f) i.at += i.repeat; else invokes.Remove(i);
+				invokes.Remove(i);
 				Call(i.owner, i.method);
 			}
 		}

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
 		List<UnityAction> Calls { get { return calls ?? (calls = new List<UnityAction>()); } }
 		public void AddListener(UnityAction call) { Calls.Add(call); }
 		public void RemoveListener(UnityAction call) { Calls.Remove(call); }
-		public void RemoveAllListeners() { Calls.Clear(); }
 		/// Calls the listeners in the order they were added.
 		public void Invoke() { foreach (UnityAction a in Calls.ToArray()) a(); }
 	}

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): GameObject -- name, tag, layer, active state, its components,
-// Find by name or path, FindWithTag, SendMessage and BroadcastMessage.
+// Find by name or path, FindWithTag, SendMessage.
 using System;
 using System.Collections.Generic;
 
@@ -25,7 +25,6 @@ namespace UnityEngine
 			foreach (Type t in components) AddComponent(t);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return tr; } }
 		public int layer;
 		public string tag { get { return tagValue; } set { tagValue = string.IsNullOrEmpty(value) ? "Untagged" : value; } }
@@ -36,7 +35,6 @@ namespace UnityEngine
 		{
 			get { for (Transform t = tr; t != null; t = t.parentT) if (!t.go.activeSelfValue) return false; return true; }
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value)
 		{
 			if (activeSelfValue == value) return;
@@ -55,9 +53,8 @@ namespace UnityEngine
 		{
 			foreach (object a in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				RequireComponent r = (RequireComponent)a;
-				foreach (Type need in new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (need != null && GetComponent(need) == null) AddComponent(need);
+				Type need = ((RequireComponent)a).m_Type0;
+				if (GetComponent(need) == null) AddComponent(need);
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
@@ -70,11 +67,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
 			return null;
 		}
 		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
@@ -111,13 +103,6 @@ namespace UnityEngine
 				if (t.go.activeInHierarchy) { Component c = t.go.GetComponent(type); if (c != null) return c; }
 			return null;
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<Component> r = new List<Component>();
-			for (Transform t = tr; t != null; t = t.parentT)
-				if (includeInactive || t.go.activeInHierarchy) r.AddRange(t.go.GetComponents(typeof(T)));
-			return Cast<T>(r.ToArray());
-		}
 		static T[] Cast<T>(Component[] a) { T[] r = new T[a.Length]; for (int i = 0; i < a.Length; i++) r[i] = (T)(object)a[i]; return r; }
 
 		// the Unity 4 shortcuts
@@ -131,20 +116,6 @@ namespace UnityEngine
 		{
 			if (!Engine.SendTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = Broadcast(this, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		static bool Broadcast(GameObject g, string methodName, object value)
-		{
-			if (!g.activeInHierarchy) return false;
-			bool any = Engine.SendTo(g, methodName, value);
-			foreach (Transform ch in g.tr.children.ToArray()) any |= Broadcast(ch.go, methodName, value);
-			return any;
 		}
 
 		// finding

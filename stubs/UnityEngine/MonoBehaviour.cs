@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): MonoBehaviour (Invoke, coroutines, print) and the yield
+// Stand-in for the Unity engine (UnityEngine): MonoBehaviour (Invoke, coroutines) and the yield
 // instructions (WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate, Coroutine, AsyncOperation).
 using System;
 using System.Collections;
@@ -10,13 +10,8 @@ namespace UnityEngine
 	{
 		internal bool awoken, started, onEnabledSent;
 
-		public static void print(object message) { Debug.Log(message); }
-
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return Engine.invokes.Exists(i => i.owner == this); }
 		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == this && i.method == methodName); }
 
 		/// Runs the routine up to its first yield now, then each frame as its yields allow.
@@ -29,9 +24,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, e, methodName);
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(c => c.owner == this && c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(c => c.owner == this && c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(c => c == routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(c => c.owner == this); }
 	}
 
 	public class YieldInstruction { }
@@ -61,8 +53,5 @@ namespace UnityEngine
 	{
 		internal bool doneValue;
 		public bool isDone { get { return doneValue; } }
-		public float progress { get { return doneValue ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		string objectName = "";
 
 		public virtual string name { get { return objectName; } set { objectName = value ?? ""; } }
-		public int GetInstanceID() { return instanceId; }
 
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -33,7 +32,6 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		/// Removes the object at the end of the frame (or t seconds later).
-		public static void Destroy(Object obj, float t) { Engine.ScheduleDestroy(obj, t); }
 		public static void Destroy(Object obj) { Engine.ScheduleDestroy(obj, 0f); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { Engine.DestroyNow(obj); }
 

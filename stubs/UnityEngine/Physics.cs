@@ -4,14 +4,13 @@ using System;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-		FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126,
+		None = 0, FreezePositionY = 4, FreezeAll = 126,
 	}
-	public enum PhysicMaterialCombine { Average = 0, Minimum = 2, Multiply = 1, Maximum = 3 }
+	public enum PhysicMaterialCombine { Average = 0, Minimum = 2 }
 
 	public class Rigidbody : Component
 	{
@@ -45,8 +44,6 @@ namespace UnityEngine
 
 	public class PhysicMaterial : Object
 	{
-		public PhysicMaterial() { }
-		public PhysicMaterial(string name) { this.name = name; }
 		public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
 		public float dynamicFriction2, staticFriction2;
 		public Vector3 frictionDirection2;
@@ -69,26 +66,20 @@ namespace UnityEngine
 	}
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
-		internal override Vector3 LocalCenter { get { return center; } }
 		internal override Vector3 LocalSize { get { return size; } }
 	}
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
-		internal override Vector3 LocalCenter { get { return center; } }
 		internal override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
 	}
 	public class CapsuleCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
-		public int direction { get; set; } = 1;
-		internal override Vector3 LocalCenter { get { return center; } }
-		internal override Vector3 LocalSize { get { Vector3 s = Vector3.one * radius * 2f; s[direction] = Math.Max(height, radius * 2f); return s; } }
+		/// Upright (along y).
+		internal override Vector3 LocalSize { get { Vector3 s = Vector3.one * radius * 2f; s.y = Math.Max(height, radius * 2f); return s; } }
 	}
 	public class MeshCollider : Collider
 	{
@@ -100,29 +91,27 @@ namespace UnityEngine
 	[Serializable]
 	public struct WheelFrictionCurve
 	{
-		public float extremumSlip, extremumValue, asymptoteSlip, asymptoteValue, stiffness;
+		public float extremumSlip, stiffness;
 	}
 	public struct WheelHit
 	{
-		public Vector3 point, normal, forwardDir, sidewaysDir;
-		public float force, forwardSlip, sidewaysSlip;
+		public Vector3 point, normal;
+		public float sidewaysSlip;
 		public Collider collider;
 	}
 	/// Holds its settings; never touches the ground (no physics here).
 	public class WheelCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
-		public float suspensionDistance { get; set; } = 0.3f;
-		public WheelFrictionCurve forwardFriction { get; set; } = new WheelFrictionCurve { extremumSlip = 1f, extremumValue = 20000f, asymptoteSlip = 2f, asymptoteValue = 10000f, stiffness = 1f };
-		public WheelFrictionCurve sidewaysFriction { get; set; } = new WheelFrictionCurve { extremumSlip = 1f, extremumValue = 20000f, asymptoteSlip = 2f, asymptoteValue = 10000f, stiffness = 1f };
+		public float suspensionDistance { get; } = 0.3f;
+		public WheelFrictionCurve forwardFriction { get; set; } = new WheelFrictionCurve { extremumSlip = 1f, stiffness = 1f };
+		public WheelFrictionCurve sidewaysFriction { get; set; } = new WheelFrictionCurve { extremumSlip = 1f, stiffness = 1f };
 		public float motorTorque { get; set; }
 		public float brakeTorque { get; set; }
 		public float steerAngle { get; set; }
 		public float rpm { get { return 0f; } }
 		public bool isGrounded { get { return false; } }
 		public bool GetGroundHit(out WheelHit hit) { hit = new WheelHit(); return false; }
-		internal override Vector3 LocalCenter { get { return center; } }
 		internal override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
 	}
 
@@ -130,31 +119,25 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal, barycentricCoordinate;
+		public Vector3 point;
 		public float distance;
-		public Vector2 textureCoord;
-		public int triangleIndex;
-		public Collider collider;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public struct ContactPoint
 	{
-		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
+		public Vector3 point;
+		public Collider thisCollider;
 	}
 
 	/// What OnCollisionEnter receives: the other object, its collider and the contact.
 	public class Collision
 	{
 		public Vector3 relativeVelocity;
-		public Rigidbody rigidbody;
-		public Collider collider;
 		public Transform transform;
 		public GameObject gameObject;
 		public ContactPoint[] contacts;
 
-		internal static Collision Between(GameObject self, Collider own, GameObject other, Collider theirs)
+		internal static Collision Between(GameObject self, Collider own, GameObject other)
 		{
 			Rigidbody ra = self.GetComponentInParent<Rigidbody>(), rb = other.GetComponentInParent<Rigidbody>();
 			Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
@@ -162,18 +145,15 @@ namespace UnityEngine
 			return new Collision
 			{
 				relativeVelocity = vb - va,
-				rigidbody = rb,
-				collider = theirs,
 				transform = other.transform,
 				gameObject = other,
-				contacts = new ContactPoint[] { new ContactPoint { point = (pa + pb) * 0.5f, normal = (pa - pb).normalized, thisCollider = own, otherCollider = theirs } },
+				contacts = new ContactPoint[] { new ContactPoint { point = (pa + pb) * 0.5f, thisCollider = own } },
 			};
 		}
 	}
 
 	public static class Physics
 	{
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 		public static int solverIterationCount { get; set; } = 6;
 
 		// A ray meets the nearest box (Collider.bounds) of an active, enabled, solid collider on the mask's layers;
@@ -187,22 +167,20 @@ namespace UnityEngine
 			foreach (Collider c in Object.FindObjectsOfType<Collider>())
 			{
 				if (!c.enabled || c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				Vector3 min = c.bounds.min, max = c.bounds.max, normal = Vector3.zero;
+				Vector3 min = c.bounds.min, max = c.bounds.max;
 				float near = float.NegativeInfinity, far = float.PositiveInfinity;
 				for (int i = 0; i < 3 && near <= far; i++)
 				{
 					if (d[i] == 0f) { if (origin[i] < min[i] || origin[i] > max[i]) far = float.NegativeInfinity; continue; }
 					float t1 = (min[i] - origin[i]) / d[i], t2 = (max[i] - origin[i]) / d[i];
-					if (Math.Min(t1, t2) > near) { near = Math.Min(t1, t2); normal = Vector3.zero; normal[i] = -Math.Sign(d[i]); }
+					near = Math.Max(near, Math.Min(t1, t2));
 					far = Math.Min(far, Math.Max(t1, t2));
 				}
 				if (near > far || near < 0f || near > maxDistance || (found && near >= hitInfo.distance)) continue;
-				hitInfo = new RaycastHit { point = origin + d * near, normal = normal, distance = near, collider = c };
+				hitInfo = new RaycastHit { point = origin + d * near, distance = near };
 				found = true;
 			}
 			return found;
 		}
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return Raycast(ray.origin, ray.direction, maxDistance, layerMask); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
 	}
 }

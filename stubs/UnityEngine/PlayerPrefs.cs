@@ -13,7 +13,7 @@ namespace UnityEngine
 		static bool dirty;
 		static string FilePath { get { return Path.Combine(Engine.DataFolder, "playerprefs.txt"); } }
 
-		// one line a key: kind (i, f, s), the key and the value, escaped
+		// one line a key: kind (i, s), the key and the value, escaped
 		static Dictionary<string, object> Prefs
 		{
 			get
@@ -27,7 +27,6 @@ namespace UnityEngine
 						if (p.Length != 3) continue;
 						string key = Uri.UnescapeDataString(p[1]), val = Uri.UnescapeDataString(p[2]);
 						if (p[0] == "i") prefs[key] = int.Parse(val, CultureInfo.InvariantCulture);
-						else if (p[0] == "f") prefs[key] = float.Parse(val, CultureInfo.InvariantCulture);
 						else prefs[key] = val;
 					}
 				return prefs;
@@ -37,14 +36,11 @@ namespace UnityEngine
 		static T Get<T>(string key, T def) { object v; return Prefs.TryGetValue(key, out v) && v is T ? (T)v : def; }
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Prefs.Remove(key)) { dirty = true; Save(); } }
-		public static void DeleteAll() { Prefs.Clear(); dirty = true; Save(); }
 
 		/// Writes the file (every change is written straight away, as a device would keep it).
 		public static void Save()
@@ -53,8 +49,8 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> p in prefs)
 			{
-				string kind = p.Value is int ? "i" : p.Value is float ? "f" : "s";
-				string val = p.Value is float ? ((float)p.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(p.Value, CultureInfo.InvariantCulture);
+				string kind = p.Value is int ? "i" : "s";
+				string val = Convert.ToString(p.Value, CultureInfo.InvariantCulture);
 				sb.Append(kind).Append('\t').Append(Uri.EscapeDataString(p.Key)).Append('\t').Append(Uri.EscapeDataString(val)).Append('\n');
 			}
 			File.WriteAllText(FilePath, sb.ToString(), Encoding.UTF8);

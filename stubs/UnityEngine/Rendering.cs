@@ -7,60 +7,38 @@ namespace UnityEngine
 {
 	public class Shader : Object
 	{
-		static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
-		/// The shader of that name (every name exists: there is no drawing to miss it).
-		public static Shader Find(string name)
-		{
-			Shader s;
-			if (!shaders.TryGetValue(name, out s)) { s = new Shader(); s.name = name; shaders[name] = s; }
-			return s;
-		}
 	}
 
 	public class Material : Object
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
 		public Shader shader;
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
 		public Material(Material source)
 		{
-			CopyPropertiesFromMaterial(source);
+			foreach (KeyValuePair<string, Color> p in source.colors) colors[p.Key] = p.Value;
+			mainTexture = source.mainTexture;
 			shader = source.shader;
 			name = source.name;
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Texture mainTexture { get; set; }
 
-		static T Get<T>(Dictionary<string, T> d, string key, T def) { T v; return d.TryGetValue(key, out v) ? v : def; }
 		public void SetColor(string propertyName, Color c) { colors[propertyName] = c; }
-		public Color GetColor(string propertyName) { return Get(colors, propertyName, Color.white); }
-		public void SetTexture(string propertyName, Texture t) { textures[propertyName] = t; }
-		public Texture GetTexture(string propertyName) { return Get(textures, propertyName, null); }
-		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { return Get(offsets, propertyName, Vector2.zero); }
-		public void CopyPropertiesFromMaterial(Material m)
-		{
-			foreach (KeyValuePair<string, Color> p in m.colors) colors[p.Key] = p.Value;
-			foreach (KeyValuePair<string, Texture> p in m.textures) textures[p.Key] = p.Value;
-			foreach (KeyValuePair<string, Vector2> p in m.offsets) offsets[p.Key] = p.Value;
-		}
+		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
+		/// Nothing reads a texture's offset back: it is not kept.
+		public void SetTextureOffset(string propertyName, Vector2 offset) { }
 		internal Material Copy() { Material m = new Material(this); m.name = name + " (Instance)"; return m; }
 	}
 
-	public class Texture : Object
-	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
-	}
+	public class Texture : Object { }
 
-	/// A blank placeholder texture of a given size (no pixels, no image decoding).
+	/// A blank placeholder texture (no pixels, no image decoding).
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	/// A mesh keeps its arrays; bounds are computed from the vertices.
@@ -72,7 +50,6 @@ namespace UnityEngine
 		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
 		public Bounds bounds;
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
 		public void RecalculateBounds()
 		{
 			if (vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -121,7 +98,6 @@ namespace UnityEngine
 	public struct CombineInstance
 	{
 		public Mesh mesh;
-		public int subMeshIndex;
 		public Matrix4x4 transform;
 	}
 
@@ -142,14 +118,11 @@ namespace UnityEngine
 		Material[] shared = new Material[0];
 		[NonSerialized] bool instanced;
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 		public Material sharedMaterial
 		{
 			get { return shared.Length > 0 ? shared[0] : null; }
 			set { if (shared.Length == 0) shared = new Material[1]; shared[0] = value; }
 		}
-		public Material[] sharedMaterials { get { return (Material[])shared.Clone(); } set { shared = value != null ? (Material[])value.Clone() : new Material[0]; } }
 		/// Like Unity, the first read gives this renderer its own copies of its materials.
 		public Material material
 		{
@@ -159,7 +132,7 @@ namespace UnityEngine
 		public Material[] materials
 		{
 			get { Instance(); return (Material[])shared.Clone(); }
-			set { sharedMaterials = value; instanced = true; }
+			set { shared = value != null ? (Material[])value.Clone() : new Material[0]; instanced = true; }
 		}
 		void Instance()
 		{
@@ -174,8 +147,8 @@ namespace UnityEngine
 	{
 		public float fieldOfView { get; set; } = 60f;
 		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5f;
-		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+		public float orthographicSize { get; } = 5f;
+		public Rect rect { get; } = new Rect(0, 0, 1, 1);
 		public float aspect { get { return Screen.width * rect.width / (Screen.height * rect.height); } }
 
 		/// The first enabled camera tagged "MainCamera".
@@ -208,6 +181,5 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text { get; set; } = "";
-		public Color color { get; set; } = Color.white;
 	}
 }

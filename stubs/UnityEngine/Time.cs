@@ -13,10 +13,7 @@ namespace UnityEngine
 
 		public static float time { get { return inFixed ? (float)fixedD : (float)timeD; } }
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : delta; } }
-		public static float unscaledTime { get { return (float)unscaledD; } }
 		public static float unscaledDeltaTime { get { return unscaledDelta; } }
-		public static float realtimeSinceStartup { get { return (float)unscaledD; } }
-		public static float fixedTime { get { return (float)fixedD; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeSinceLevelLoad { get { return (float)(timeD - levelStart); } }
 		public static int frameCount { get; private set; }
