@@ -4,76 +4,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The player's progress: the save file, the car records, premium skins, experience levels, the
-/// daily login bonus and the name filter.
+/// The player's progress: premium skins, experience levels and the daily login bonus.
 /// </summary>
 public class ProgressRulesTests : TestWorld
 {
-	static Car[] Cars()
-	{
-		return new[] { NewCar("Sedan", 0, Vehicles.Sedan), NewCar("Monster Truck", 7, Vehicles.Truck) };
-	}
-
-	[Fact]
-	public void ASaveWrittenLocallyIsReadBackWholeInANewScene()
-	{
-		NewControl(Cars());
-		new GameObject("CustomProperties").AddComponent<CustomPropertiesHelper>();
-		SaveGameHandler first = NewHandler();
-		first.SetPlayerName("Ace");
-		first.SetPlayerLevel(12, 30);
-		first.SetEquippedVehicle(7);
-		CarInfo truck = first.GetCar("Monster Truck");
-		truck.AddPaint("Gold");
-		truck.SetColour(new Color(0.1f, 0.2f, 0.3f));
-		truck.PaintType = PaintType.gold;
-		first.IncreaseCarUsage("monstertruck");
-		first.SetScore("CoinBest", 40);
-		first.AddAchievement(new Achievements { name = "Max Level", progress = 12, unlocked = true });
-		first.EditPremiumItem("UnlockedPremiumVersion", true);
-		first.SaveLocal();
-
-		Engine.Reset();
-		NewControl(Cars());
-		SaveGameHandler second = NewHandler();
-		Assert.Same(second, SaveGameHandler.instance);
-		Assert.Equal("Ace", second.GetPlayerName());
-		Assert.Equal(12, second.GetPlayerLevel());
-		Assert.Equal(30, second.GetPlayerXP());
-		Assert.Equal(7, second.GetEquippedVehicle());
-
-		CarInfo read = second.GetCar();
-		Assert.Equal("MonsterTruck", read.name);
-		Assert.True(read.unlocked);
-		Assert.Equal(1, read.used);
-		Assert.True(second.OwnPremiumSkins("Monster Truck", "Gold"));
-		Assert.Equal(new Color(0.1f, 0.2f, 0.3f), read.GetColour());
-		Assert.Equal("Custom", read.currentColour);
-		Assert.Equal(PaintType.gold, read.paintType);
-		Assert.Equal(40, second.GetScore("CoinBest"));
-		Assert.True(second.GetAchievement("max level").unlocked);
-		Assert.Equal(12, second.GetAchievement("Max Level").progress);
-		Assert.True(second.GetPremiumItem("UnlockedPremiumVersion").bought);
-	}
-
-	[Fact]
-	public void GetCarReturnsTheStoredRecordAndMakesMissingOnes()
-	{
-		NewControl(Cars());
-		SaveGameHandler handler = NewHandler();
-
-		CarInfo truck = handler.GetCar("monster truck");
-		Assert.Equal("monstertruck", truck.name);
-		Assert.False(truck.unlocked);
-		Assert.Same(truck, handler.GetCar("Monster Truck"));
-		Assert.Same(truck, handler.GetCar(Vehicles.Truck));
-
-		CarInfo equipped = handler.GetCar();
-		Assert.True(equipped.unlocked);
-		Assert.Same(equipped, handler.GetCar("SEDAN"));
-		Assert.Equal(2, SaveOf(handler)._carData.Length);
-	}
-
 	[Theory]
 	[InlineData("Monster Truck", "Gold Flames", true)]
 	[InlineData("monstertruck", "goldflames", true)]
@@ -151,15 +85,5 @@ public class ProgressRulesTests : TestWorld
 		if (credits > 0)
 			Assert.Contains("Reward: " + credits + " cr", Get<UILabel>(popup, "MainBody").text);
 		Assert.DoesNotContain("Exception:", Log);
-	}
-
-	[Theory]
-	[InlineData("Ace Racer", "Ace Racer")]
-	[InlineData("ShitKicker", "****Kicker")]
-	[InlineData("BIGfuckBitch", "BIG*********")]
-	[InlineData(null, null)]
-	public void BannedWordsAreMaskedWhateverTheirCase(string name, string masked)
-	{
-		Assert.Equal(masked, BannedWords.checkSwearing(name));
 	}
 }

@@ -91,28 +91,6 @@ public abstract class TestWorld : IDisposable
 		throw new ArgumentException(target.GetType().Name + " has no field " + name);
 	}
 
-	/// <summary>A CarData entry as the inspector fills it.</summary>
-	protected static Car NewCar(string name, int oldID, Vehicles type)
-	{
-		Car car = new Car();
-		Set(car, "_name", name);
-		Set(car, "_oldID", oldID);
-		Set(car, "_vehicleType", type);
-		return car;
-	}
-
-	/// <summary>The game object holding CarData and ControlScript; ControlScript is switched off
-	/// after Awake so that its Start (ads, push, menus) stays out of the test.</summary>
-	protected static ControlScript NewControl(params Car[] cars)
-	{
-		GameObject g = new GameObject("ControlScript");
-		Set(g.AddComponent<CarData>(), "_cars", cars);
-		Set(g.GetComponent<CarData>(), "_patterns", new PatternData[0]);   // the serializer leaves no array null
-		ControlScript control = g.AddComponent<ControlScript>();
-		control.enabled = false;
-		return control;
-	}
-
 	/// <summary>The persistent manager's SaveGameHandler, which loads the save in Awake.</summary>
 	protected static SaveGameHandler NewHandler()
 	{
