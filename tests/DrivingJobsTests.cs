@@ -240,12 +240,14 @@ public class DrivingJobsTests : TestWorld
 			Assert.True(Wheel(car, 0).brakeTorque > 0);
 	}
 
-	/// The Z key fires only in a running range; elsewhere there is no gun and nothing happens.
+	/// The Z key fires only in a running range; elsewhere there is no gun: the range stays off and
+	/// nothing throws.
 	[Fact]
 	public void TheFireKeyDoesNothingOutsideTheRange()
 	{
 		Play(SoloGameMode.FreeRoam);
 		Do("key Z", "wait 0.1");
+		Assert.False(SinglePlayerManager.Instance.shootingRangeMode.IsActive());
 		Assert.DoesNotContain("Exception:", Log);
 	}
 

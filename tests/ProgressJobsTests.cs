@@ -55,7 +55,8 @@ public class ProgressJobsTests : TestWorld
 		Assert.Equal(10 + 10 + 20, Credits);   // daily bonus, "Level 10" and "Level 20"
 	}
 
-	/// Job 25: signing in shows the player; achievements and scores reach the service from then on.
+	/// Job 25: signing in shows the player; achievements and scores reach the service from then on:
+	/// a coin match won against Bob puts the win count on its leaderboard.
 	[Fact]
 	public void SigningInShowsThePlayerAndItsLeaderboard()
 	{
@@ -68,12 +69,13 @@ public class ProgressJobsTests : TestWorld
 		Assert.Contains("Logged in as Local Player", Shown);
 		Assert.Contains("Local Player [LV0]", Shown);
 		Run("key F6");
-		SaveGameHandler.instance.IncrementScore("CoinWins", 1, true, true);   // two wins, as ResultsManager counts them
-		SaveGameHandler.instance.IncrementScore("CoinWins", 1, true, true);
-		Run("call GooglePlayManager.ShowLeaderboard YOUR_COIN_WINS_LEADERBOARD_ID");
+		Do("call MainUIControler.GoToLobby", "call LobbyControler.OpenCoin", "call LobbyControler.QuickPlay", "wait 3", "join Bob");
+		RandomMatchmaker.Instance.gameMode.modeTimer = 20;
+		Do("wait 15.5", "touch PhotonSedan(Clone)/Colliders/frontcol GoldCoin(Clone)", "wait 17", "call GameUIControlScript.ClickedQuit",
+			"call GooglePlayManager.ShowLeaderboard YOUR_COIN_WINS_LEADERBOARD_ID");
 
 		Assert.Contains("Social: achievement GOOGLE_PLAY_ACHIEVEMENT_ID_01 progress 100", Log);
-		Assert.Contains("PlayGames: leaderboard YOUR_COIN_WINS_LEADERBOARD_ID: Local Player 2", Log);
+		Assert.Contains("PlayGames: leaderboard YOUR_COIN_WINS_LEADERBOARD_ID: Local Player 1", Log);
 	}
 
 	/// Job 26: the landing has a banner; leaving a game in the free build shows an interstitial.
