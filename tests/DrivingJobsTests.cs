@@ -128,19 +128,6 @@ public class DrivingJobsTests : TestWorld
 		Assert.DoesNotContain("Exception:", Log);
 	}
 
-	/// Job 38: boost held on an empty tank gives no push; released, the tank refills.
-	[Fact]
-	public void AnEmptyTankWithBoostHeldGivesNoBoost()
-	{
-		VehicleParent car = Play(SoloGameMode.FreeRoam);
-		Do("call GameUIControlScript.BoostOn", "wait 6");
-		Vector3 speed = car.GetComponent<Rigidbody>().velocity;
-		Do("wait 2");
-		Assert.Equal(speed, car.GetComponent<Rigidbody>().velocity);
-		Do("call GameUIControlScript.BoostOff", "wait 1");
-		Assert.True(car.boost > 0);
-	}
-
 	/// Job 39: a car that falls below the map's limit is put back at the start, stopped and
 	/// marked as crashed; just above the limit it is left alone, and bowling never respawns.
 	[Theory]
@@ -199,7 +186,7 @@ public class DrivingJobsTests : TestWorld
 	}
 
 	/// Boost burns a fifth of the tank a second and pushes the car; released, it refills at a
-	/// twentieth a second; an empty tank gives no push.
+	/// twentieth a second; an empty tank gives no push, however long boost is held.
 	[Fact]
 	public void BoostDrainsWhileHeldAndRefillsAfter()
 	{
@@ -214,7 +201,7 @@ public class DrivingJobsTests : TestWorld
 
 		car.boost = 0;
 		Vector3 speed = body.velocity;
-		Do("call GameUIControlScript.BoostOn");
+		Do("call GameUIControlScript.BoostOn", "wait 2");
 		Assert.False(car.boosting);
 		Assert.Equal(speed, body.velocity);
 	}
