@@ -187,12 +187,21 @@ namespace Host
 			if (typeof(Component).IsAssignableFrom(t)) return Find(s).GetComponent(t);
 			if (t == typeof(Hashtable))
 			{
-				// key=value pairs, comma-separated; a whole number is an int
+				// key=value pairs, comma-separated; a whole number is an int, x,y,z a Vector3
 				Hashtable h = new Hashtable();
-				foreach (string pair in s.Split(','))
+				string key = null;
+				foreach (string part in s.Split(','))
 				{
-					int eq = pair.IndexOf('='), i;
-					h[pair.Substring(0, eq)] = int.TryParse(pair.Substring(eq + 1), out i) ? (object)i : pair.Substring(eq + 1);
+					int eq = part.IndexOf('=');
+					if (eq < 0) { h[key] += "," + part; continue; }
+					key = part.Substring(0, eq);
+					h[key] = part.Substring(eq + 1);
+				}
+				foreach (object k in new List<object>(h.Keys))
+				{
+					string v = (string)h[k];
+					int i;
+					h[k] = int.TryParse(v, out i) ? (object)i : v.Contains(",") ? Convert(v, typeof(Vector3)) : v;
 				}
 				return h;
 			}

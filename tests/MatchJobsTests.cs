@@ -107,6 +107,33 @@ public class MatchJobsTests : TestWorld
 		Assert.DoesNotContain("Exception:", Log);
 	}
 
+	/// Job 46, the survivor's side: Bob is drawn host zombie; his report of a tag on this car counts
+	/// only with both positions within 20 units of where this client sees the cars, and then turns
+	/// this player, credits Bob and, no survivor being left, ends the round with the zombies' base pay.
+	[Fact]
+	public void InfectionMatchTagOnThisPlayerCountsOnlyNearTheCars()
+	{
+		StartMatch("Infection", 60);
+		Run("prop Bob state Survivor");
+		Engine.Run(9.9f);
+		Random.seed = 1;   // the draw of the host zombie picks Bob
+		Engine.Run(5.6f);
+		Run("prop Bob state HostZombie");
+		string tag = "rpc Bob BobCar ReceiveZombieHitTest playerHit=1002,zombiePosition=40,1,0,survivorPosition=";
+		Do(tag + "60,1,0", "wait 1");
+		Assert.Equal(PlayerState.Survivor, CustomPropertiesHelper.instance.state);
+
+		Run(tag + "40,1,0");
+		Assert.Contains("RPC GiveZombieScores(2) to Bob", Log);
+		Assert.Contains("You were tagged!", Screen());
+		Engine.Run(3);
+		string screen = Screen();
+		Assert.Contains("Zombies | Win", screen);
+		Assert.Contains("You were caught and became a zombie", screen);
+		Assert.Equal(5, XP);
+		Assert.DoesNotContain("Exception:", Log);
+	}
+
 	/// Job 47: the checkpoints in order make the laps (one out of order does not count, and a
 	/// checkpoint rests 2 s after a pass); the winner's
 	/// win and best are saved.
