@@ -22,6 +22,17 @@ public class MatchJobsTests : TestWorld
 		RandomMatchmaker.Instance.BonusDrop = bonusDrop;
 	}
 
+	/// An infection match with Bob a survivor, started with the host zombie drawn from the given
+	/// seed; the start and the spawn blink are over.
+	static void StartInfection(int seed)
+	{
+		StartMatch("Infection", 60);
+		Run("prop Bob state Survivor");
+		Engine.Run(9.9f);
+		Random.seed = seed;
+		Engine.Run(5.6f);
+	}
+
 	static int Saved(string key) { return SaveGameHandler.instance.GetScore(key); }
 
 	static int XP { get { return SaveGameHandler.instance.GetPlayerXP(); } }
@@ -84,11 +95,7 @@ public class MatchJobsTests : TestWorld
 	[Fact]
 	public void InfectionMatchTagEndsItAndPaysTheHostZombie()
 	{
-		StartMatch("Infection", 60);
-		Run("prop Bob state Survivor");
-		Engine.Run(9.9f);
-		Random.seed = 2;   // the draw of the host zombie picks this player
-		Engine.Run(5.6f);   // the start, and the spawn blink over
+		StartInfection(2);   // the draw of the host zombie picks this player
 		Assert.Equal(PlayerState.HostZombie, CustomPropertiesHelper.instance.state);
 		Assert.Contains("Bob-Survivor | Guest-HostZombie", Screen());
 
@@ -113,11 +120,7 @@ public class MatchJobsTests : TestWorld
 	[Fact]
 	public void InfectionMatchTagOnThisPlayerCountsOnlyNearTheCars()
 	{
-		StartMatch("Infection", 60);
-		Run("prop Bob state Survivor");
-		Engine.Run(9.9f);
-		Random.seed = 1;   // the draw of the host zombie picks Bob
-		Engine.Run(5.6f);
+		StartInfection(1);   // the draw of the host zombie picks Bob
 		Run("prop Bob state HostZombie");
 		string tag = "rpc Bob BobCar ReceiveZombieHitTest playerHit=1002,zombiePosition=40,1,0,survivorPosition=";
 		Do(tag + "60,1,0", "wait 1");
