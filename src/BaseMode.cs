@@ -161,7 +161,7 @@ public class BaseMode : MonoBehaviour {
                 if (RandomMatchmaker.Instance.BonusDrop)
                 {
                     RandomMatchmaker.Instance.BonusDrop = false;
-                    RandomMatchmaker.Instance.BonusPlane = PhotonNetwork.Instantiate("CargoPlane", new Vector3(-200, 0f), new Quaternion(), 0, null);
+                    RandomMatchmaker.Instance.BonusPlane = PhotonNetwork.Instantiate("CargoPlane", new Vector3(-200, 0f), Quaternion.identity, 0, null);
                 }
             }
         }

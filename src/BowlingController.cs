@@ -140,6 +140,7 @@ public class BowlingController : MonoBehaviour
 				{
 					Pooling p = tempF.myParentPool;
 					p.DeactiveObject(_activeObjects[i]);
+					_activeObjects.RemoveAt(i--);
 				}
 			}
 		}

@@ -174,12 +174,12 @@ public class CarDamage : MonoBehaviour
         // rotation step is zero, yet the method still returns true.
         if (distance < deformNodeRadius)
         {
-            // The clamp bounds come from the angles before the random step, so each axis moves at
-            // most maxNodeRotation degrees in a single call.
+            // The clamp bounds come from the original angles, so over any number of hits each axis
+            // stays within maxNodeRotation degrees of them.
             Vector3 A = AnglesToVector(T.localEulerAngles);
             Vector3 O = new Vector3(maxNodeRotation, maxNodeRotation, maxNodeRotation);
-            Vector3 maxOffset = A + O;
-            Vector3 minOffset = A - O;
+            Vector3 maxOffset = originalLocalRot + O;
+            Vector3 minOffset = originalLocalRot - O;
             A += displacementRatio * Random.onUnitSphere * maxNodeRotationStep;
             T.localEulerAngles = new Vector3(Mathf.Clamp(A.x, minOffset.x, maxOffset.x), Mathf.Clamp(A.y, minOffset.y, maxOffset.y), Mathf.Clamp(A.z, minOffset.z, maxOffset.z));
             result = true;
@@ -358,14 +358,14 @@ public class CarDamage : MonoBehaviour
                     m_sleep = true;
                     for (int i = 0; i < DeformMeshes.Count; i++)
                     { //bounce back the meshes
-                        if (BounceMesh(DeformMeshes[i].mesh, m_meshData[i].permaVerts, bounceDelta))
+                        if (!BounceMesh(DeformMeshes[i].mesh, m_meshData[i].permaVerts, bounceDelta))
                         {
                             m_sleep = false;
                         }
                     }
                     for (int i = 0; i < DeformNodes.Count; i++)
                     { //bounce back the suspension and wheels
-                        if (BounceNode(DeformNodes[i], m_permaNodes[i], m_permaNodeAngles[i], bounceDelta))
+                        if (!BounceNode(DeformNodes[i], m_permaNodes[i], m_permaNodeAngles[i], bounceDelta))
                         {
                             m_sleep = false;
                         }

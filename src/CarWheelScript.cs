@@ -626,10 +626,10 @@ public class CarWheelScript : MonoBehaviour
             break;
 
             case 3:
+            default:
+                wheelScript.camber = 0;
 			break;
         }
-
-		wheelScript.camber = 0;
 
         if(wheelScript.wideCol && wheelScript.vertCol)
         {
@@ -648,7 +648,7 @@ public class CarWheelScript : MonoBehaviour
             if(popped)
                 hitSnd.clip = rimSnd;
             else
-                hitSnd.clip = tireSnd[Mathf.RoundToInt(Random.Range(0, tireSnd.Length - 1))];
+                hitSnd.clip = tireSnd[Mathf.RoundToInt(Random.Range(0, tireSnd.Length))];
 
             if(hitSnd.gameObject.activeSelf)
                 hitSnd.Play();

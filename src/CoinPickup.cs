@@ -160,6 +160,6 @@ public class CoinPickup : Photon.MonoBehaviour
     {
         this.collider.enabled = true;
         this.renderer.enabled = true;
-        collected = true;
+        collected = false;
     }
 }

@@ -279,7 +279,7 @@ public class ColourManager : MonoBehaviour
             }
             // For the Solo choice, the second material on the CorvetteCR7 root is tinted with
             // VehicleColour as well.
-            if (getColour == "Solo")
+            if (orginalColour == "Solo")
             {
                 target.transform.Find("CorvetteCR7").renderer.materials[1].color = VehicleColour;
             }

@@ -33,7 +33,7 @@ public class HornScript : Photon.MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        if (!temp.enabled)
+        if (temp == null || !temp.enabled)
         {
             return;
         }
@@ -47,7 +47,7 @@ public class HornScript : Photon.MonoBehaviour
             {
                 // HornSafety is scheduled only in this branch, where a PhotonView is known to
                 // exist, because it sends an RPC.
-                GetComponent<PhotonView>().RPC("ToggleSound", PhotonTargets.Others, true); ToggleSound(true); Invoke("HornSafety", 2f);
+                GetComponent<PhotonView>().RPC("ToggleSound", PhotonTargets.Others, true); ToggleSound(true); CancelInvoke("HornSafety"); Invoke("HornSafety", 2f);
             }
             else
             {

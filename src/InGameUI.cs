@@ -277,9 +277,8 @@ public class InGameUI : MonoBehaviour
             {
                 time = 0;
             }
-            // The compare is case-sensitive, while StartMultiModeUI writes "Go", so this guard
-            // does not match that text.
-            if (CountDownLable.text != "go")
+            // The "Go" banner that StartMultiModeUI writes is kept.
+            if (CountDownLable.text != "Go")
             {
                 CountDownLable.text = time.ToString("0");
             }
@@ -307,10 +306,10 @@ public class InGameUI : MonoBehaviour
         if (showMill)
         {
             // Minutes and seconds come from the same span, so Minutes wraps past an hour.
-            // Milliseconds*0.1 shows hundredths, e.g. 61.25s gives 01:01:25.
+            // Milliseconds/10 shows hundredths, e.g. 61.25s gives 01:01:25 and 61.05s 01:01:05.
             ModeTimerLabel.text = (System.TimeSpan.FromSeconds(time).Minutes).ToString("D2") + "\t\t:"
                                 + (System.TimeSpan.FromSeconds(time).Seconds).ToString("D2") + "\t\t:"
-                                + ((System.TimeSpan.FromSeconds(time).Milliseconds) * 0.1f).ToString("F0");
+                                + ((System.TimeSpan.FromSeconds(time).Milliseconds) / 10).ToString("D2");
         }
         else 
         {

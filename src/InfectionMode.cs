@@ -39,6 +39,7 @@ public class InfectionMode : BaseMode
             CustomPropertiesHelper.instance.state = PlayerState.Survivor;
         }
 
+        hostZombie = false;
         playersTaggedByUs = 0;
 
         // The time limit comes from the map, and the timer is seeded only by the client that
@@ -138,7 +139,7 @@ public class InfectionMode : BaseMode
                     {
                         RandomMatchmaker.Instance.BonusDrop = false;
                         RandomMatchmaker.Instance.BonusPlane = PhotonNetwork.Instantiate("CargoPlane",
-                            new Vector3(-200, 0), new Quaternion(), 0);
+                            new Vector3(-200, 0), Quaternion.identity, 0);
                     }
                 }
             }
@@ -402,7 +403,8 @@ public class InfectionMode : BaseMode
     /// <summary>
     /// Returns the local player's side first: a survivor sees survivors and then zombies, and a
     /// zombie sees zombies (HostZombie first) and then survivors. The flag named IAmAZombie is set
-    /// when the local player is a survivor. LocalPosition is set to the size of the other side.
+    /// when the local player is a survivor, so zombies come first when it is clear. LocalPosition is
+    /// set to the size of the other side.
     /// </summary>
     protected override PhotonPlayer[] SortPlayers()
     {
@@ -429,7 +431,7 @@ public class InfectionMode : BaseMode
             else
                 part1.Add(player);
         }
-        if (IAmAZombie)
+        if (!IAmAZombie)
         {
             part1.AddRange(part2);
             LocalPosition = part2.Count;

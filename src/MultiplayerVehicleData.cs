@@ -154,7 +154,7 @@ public class MultiplayerVehicleData : Photon.MonoBehaviour
 		}
         if (rotating)
         {
-            _rb.MovePosition((transform.right * 1000) * Time.deltaTime);
+            _rb.MovePosition(transform.position + (transform.right * 1000) * Time.deltaTime);
         }
 
 		if (blinking)

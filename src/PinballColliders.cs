@@ -92,7 +92,7 @@ public class PinballColliders : MonoBehaviour
                 default:
                     pinballMode.TriggerBumperScore( transformCache, 150 );
 
-                    if( this.renderer.material == hitMaterial[4] )
+                    if( this.renderer.sharedMaterial == hitMaterial[4] )
                         this.renderer.material = hitMaterial[3];
                     else
                         this.renderer.material = hitMaterial[4];

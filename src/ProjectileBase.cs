@@ -104,7 +104,7 @@ public class ProjectileBase : Photon.MonoBehaviour
         {
             // Bus, Limo and CanVan hold the weapon 8 units ahead instead of 6, clear of their
             // longer bodies.
-            if (ControlScript.Instance.newVehicle.GetComponent<VehicleParent>().getthisVehicle == Vehicles.Bus || ControlScript.Instance.newVehicle.GetComponent<VehicleParent>().getthisVehicle == Vehicles.Limo || ControlScript.Instance.newVehicle.GetComponent<VehicleParent>().getthisVehicle == Vehicles.CanVan)
+            if (playerTransform.GetComponent<VehicleParent>().getthisVehicle == Vehicles.Bus || playerTransform.GetComponent<VehicleParent>().getthisVehicle == Vehicles.Limo || playerTransform.GetComponent<VehicleParent>().getthisVehicle == Vehicles.CanVan)
             {
                 transformCache.position = playerTransform.position + playerTransform.forward * 8f;
             }

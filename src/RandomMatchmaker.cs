@@ -645,7 +645,7 @@ public class RandomMatchmaker : Photon.MonoBehaviour
                 {
                     if (pv.owner == null)
                     {
-                        return;
+                        continue;
                     }
 
                     if (pv.owner.ID == playerID)

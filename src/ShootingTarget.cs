@@ -46,11 +46,15 @@ public class ShootingTarget : MonoBehaviour
 
     public void Reset()
     {
+        bool checking = _activated;
         _activated = true;
         _hitBlast.SetActive( false );
         Rising = true;
         _oscillator = 0;
         _transformCache.position = _initialPos;
+        // A hit ended the proximity check; it starts again with the target.
+        if( !checking )
+            StartCoroutine( ProximityCheck() );
     }
 
     // Update is called once per frame

@@ -92,7 +92,7 @@ public class SoloBowlingMode : MonoBehaviour, ISinglePlayerGameMode
 
             MainUIControler.Instance.UpdateSoloModeUI(SoloGameMode.Bowling, "Score: ", _timeRemaining, _score);
             // Falling 100 units below the lowest piece ends the round.
-            if (spManager.vehicle.transform.position.y < bc.lowestPiece - 100)
+            if (_initialised && spManager.vehicle.transform.position.y < bc.lowestPiece - 100)
             {
                 ModeFinish();
             }

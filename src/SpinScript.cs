@@ -29,7 +29,8 @@ public class SpinScript : Photon.MonoBehaviour
 
 	void Update ()
     {
-        if (!spinning && Input.GetKeyDown(KeyCode.Return))
+        // Only this player's car answers the key; a single-player car has no photon view.
+        if ((!photonView || photonView.isMine) && !spinning && Input.GetKeyDown(KeyCode.Return))
         {
             StartSpin();
         }

@@ -16,7 +16,8 @@ public class VehicleInfectionScript : Photon.MonoBehaviour, IVehicleModeInfo
     {
         Debug.Log("<b>Looping through mode setup</b>");
         _zombieField = transform.Find("ZombieEffect").gameObject;
-        gameMode = GameObject.Find("ModeManagers").GetComponent<InfectionMode>();
+        GameObject modeManagers = GameObject.Find("ModeManagers");
+        gameMode = modeManagers ? modeManagers.GetComponent<InfectionMode>() : null;
 
         //Loop till found
         if (gameMode == null)
@@ -112,14 +113,17 @@ public class VehicleInfectionScript : Photon.MonoBehaviour, IVehicleModeInfo
 
         // Only the client that owns the hit car decides whether the tag counts, and it then sets
         // its own state.
-        if (!enemyView.isMine)
+        if (enemyView && !enemyView.isMine)
         {
             return;
         }
 
         Debug.Log("player hit ID: " + (int)hitData["playerHit"]);
         if(!enemyView)
+        {
             Debug.LogError("No photon view found");
+            return;
+        }
         // The tag counts only if both reported positions are within 20 units of where this client
         // sees the two cars.
         if (Vector3.Distance(enemyView.transform.Find("PhotonCollider").position, (Vector3)hitData["survivorPosition"]) < 20 &&

@@ -125,6 +125,12 @@ public class DrivingJobsTests : TestWorld
 		Assert.True(car.TheHorn.HornSound.enabled);
 		Do("call GameUIControlScript.CameraPressed", "wait 0.1");
 		Assert.NotEqual(view, cam.position - car.transform.position);
+
+		// Suspension type 1 tilts the wheel with its travel: hanging at full droop, (0.3 + 0.3) * 40 - 20.
+		CarWheelScript tire = car.transform.Find("Tire0").GetComponent<CarWheelScript>();
+		tire.suspensionType = 1;
+		Do("wait 0.1");
+		Assert.Equal(4f, tire.wheelCol.GetComponent<CarWheelColScript>().camber, 2);
 		Assert.DoesNotContain("Exception:", Log);
 	}
 
@@ -316,6 +322,7 @@ public class DrivingJobsTests : TestWorld
 	{
 		Play(SoloGameMode.ShootingRange);
 		Do("key Z", "wait 0.5", "key Z", "wait 10");
+		ShootingTarget[] hits = System.Array.FindAll(Get<ShootingTarget[]>(SinglePlayerManager.Instance.shootingRangeMode, "_shootingTargets"), t => !Get<bool>(t, "_activated"));
 		Do("call SinglePlayerManager.Reset", "wait 0.5");
 
 		ShootingRangeMode range = SinglePlayerManager.Instance.shootingRangeMode;
@@ -324,6 +331,13 @@ public class DrivingJobsTests : TestWorld
 		Assert.Equal(119.5f, Get<float>(range, "_timeRemaining"), 1);
 		Do("key Z");
 		Assert.Equal("Target hit at 30m", LastHit());
+
+		// A target hit before the restart, standing again, drops when the car comes within 20.
+		ShootingTarget hit = System.Array.Find(hits, t => Get<bool>(t, "_activated"));
+		Assert.Equal(0f, Get<Vector3>(hit, "_rotation").x);
+		Vector3 near = hit.transform.position + new Vector3(0, 0, -10);
+		Do("call \"PhotonTank(Clone)\" UnityEngine.Rigidbody.MovePosition " + near.x + "," + near.y + "," + near.z, "wait 0.5");
+		Assert.Equal(-90f, Get<Vector3>(hit, "_rotation").x);
 	}
 
 	/// Survival pays a coin for every ten whole seconds and keeps only a better run as the best.

@@ -43,7 +43,7 @@ public class MatchJobsTests : TestWorld
 	public void CoinMatchScoresCoinsAndPaysTheWinnerTheLeadBonus()
 	{
 		StartMatch("Coin", 20);
-		Do("wait 15.5", "touch " + Front + " GoldCoin(Clone)", "touch " + Front + " SilverCoin(Clone)", "prop Bob score 1");
+		Do("wait 15.5", "touch " + Front + " GoldCoin(Clone)", "call SilverCoin(Clone) CoinPickup.Reset", "touch " + Front + " SilverCoin(Clone)", "prop Bob score 1");
 		Engine.Run(5);   // the board is redrawn with the next wave
 		Assert.Contains("5 : Coins", Screen());
 		Assert.Contains("5 - Guest | 1 - Bob", Screen());
@@ -97,7 +97,8 @@ public class MatchJobsTests : TestWorld
 	{
 		StartInfection(2);   // the draw of the host zombie picks this player
 		Assert.Equal(PlayerState.HostZombie, CustomPropertiesHelper.instance.state);
-		Assert.Contains("Bob-Survivor | Guest-HostZombie", Screen());
+		Assert.Contains("Survivors: 1", Screen());
+		Assert.Contains("Guest-HostZombie | Bob-Survivor", Screen());
 
 		Run("touch ZombieEffect BobCar/PhotonCollider");
 		Assert.Contains("RPC ReceiveZombieHitTest", Log);
@@ -111,6 +112,11 @@ public class MatchJobsTests : TestWorld
 		Assert.Equal(13, XP);
 		Assert.Equal(1, Saved("InfectionZombieWins"));
 		Assert.Equal(1, Saved("InfectionZombieTags"));
+
+		// In the next match's countdown this player is a survivor again, so a fall off the map
+		// makes a suicide zombie.
+		Do("wait 21", "call \"PhotonSedan(Clone)\" UnityEngine.Rigidbody.MovePosition 0,-60,0", "wait 0.1");
+		Assert.Equal(PlayerState.SuicideZombie, CustomPropertiesHelper.instance.state);
 		Assert.DoesNotContain("Exception:", Log);
 	}
 
@@ -125,6 +131,8 @@ public class MatchJobsTests : TestWorld
 		string tag = "rpc Bob BobCar ReceiveZombieHitTest playerHit=1002,zombiePosition=40,1,0,survivorPosition=";
 		Do(tag + "60,1,0", "wait 1");
 		Assert.Equal(PlayerState.Survivor, CustomPropertiesHelper.instance.state);
+		Assert.Contains("Zombies: 1", Screen());
+		Assert.Contains("Guest-Survivor | Bob-HostZombie", Screen());
 
 		Run(tag + "40,1,0");
 		Assert.Contains("RPC GiveZombieScores(2) to Bob", Log);
@@ -179,6 +187,26 @@ public class MatchJobsTests : TestWorld
 		Engine.Run(16);
 		Assert.Contains("You got 15 credits for achieving 1st Place", Screen());
 		Assert.Equal(1, Saved("DeathmatchWins"));
+		Assert.DoesNotContain("Exception:", Log);
+	}
+
+	/// Job 48's car in play: Return spins this player's car alone; M stops it and pushes it
+	/// sideways from where it stands, 1000 a second.
+	[Fact]
+	public void ReturnSpinsThisCarAloneAndMPushesItSideways()
+	{
+		StartMatch("Deathmatch", 60);
+		GameObject car = PhotonController.Instance.playerCar;
+		WheelCollider bobs = GameObject.Find("BobCar").GetComponentInChildren<WheelCollider>();
+		float grip = bobs.sidewaysFriction.extremumSlip;
+		Do("wait 1", "key Return");
+		Assert.False(car.GetComponent<VehicleParent>().enabled);
+		Assert.Equal(grip, bobs.sidewaysFriction.extremumSlip);
+
+		Do("wait 1");
+		Vector3 at = car.transform.position, right = car.transform.right;
+		Do("key M");
+		Assert.Equal(at + right * 20, car.transform.position);
 		Assert.DoesNotContain("Exception:", Log);
 	}
 

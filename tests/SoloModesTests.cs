@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -10,7 +11,7 @@ using Xunit;
 /// </summary>
 public class SoloModesTests : TestWorld
 {
-	const string Car = "PhotonSedan(Clone)", Ball = "\"Car Small(Clone)\"";
+	const string Car = "PhotonSedan(Clone)", Ball = "\"Car Small(Clone)\"", Gate = "Bowling/BowlingGate(Clone)/BowlingGate(Clone)";
 
 	/// Boots the host and starts a mode from the single-player menu, as a player taps it.
 	static void Play(SoloGameMode mode)
@@ -127,6 +128,13 @@ public class SoloModesTests : TestWorld
 		string hud = Screen();
 		Assert.Contains("STRIKE!", hud);
 		Assert.Contains("Score: 10", hud);
+
+		// The car passes the first two gates: their sections go back to the pools and new ones
+		// are laid, so the track holds each active piece once.
+		Do("send " + Gate + " OnTriggerExit", "wait 1.5", "send " + Gate + "#2 OnTriggerExit", "wait 1.5");
+		List<GameObject> track = Get<List<GameObject>>(Object.FindObjectOfType<BowlingController>(), "_activeObjects");
+		Assert.All(track, piece => Assert.True(piece.activeSelf));
+		Assert.Equal(track.Count, new HashSet<GameObject>(track).Count);
 
 		Do("wait 96");
 		Assert.Equal(MenuState.SinglePlayerResults, State);
