@@ -45,7 +45,7 @@ public class AchievementPopupAnimation : MonoBehaviour
 	
 	/// <summary>
 	/// Queue keys are achievement names. Adding a name that is already queued throws, and an empty
-	/// name is only replayed, not queued.
+	/// name is not queued.
 	/// </summary>
 	public void QueueNewAchievement(Achievement achievement, bool playnow = true)
 	{
@@ -57,7 +57,9 @@ public class AchievementPopupAnimation : MonoBehaviour
 		{	
 			AchievementQueue.Add(achievement.Name, achievement);
 		}
-		playNext(playnow);
+		// A popup still animating plays to its end; RemoveAchievement then plays the next.
+		if(CurrentPhase == Phase.Wait)
+			playNext(playnow);
 	}
 	
 	private void RemoveAchievement(string achievementName)
@@ -235,6 +237,7 @@ public class AchievementPopupAnimation : MonoBehaviour
 			// The title label text is used as the queue key, so it must match the achievement name
 			// exactly.
 			case Phase.Done:
+				CurrentPhase = Phase.Wait;
 				RemoveAchievement(Title.text);
 				break;
 				

@@ -59,7 +59,7 @@ public class AchievementPopupManager : MonoBehaviour
 		{
 			if(keyvalue.Value.Name == null)
 			{
-				AchievementQueue.Remove(keyvalue.Value.Name);
+				AchievementQueue.Remove(keyvalue.Key);
 				return;
 			}
 					

@@ -393,9 +393,8 @@ public class CustomiseMenuControler : MonoBehaviour {
             SaveGameHandler.instance.SaveLocal();
             MainUIControler.Instance.Refresh();
             AchievementTriggerManager.Instance.CurrentColour = "Custom";
-            // Color channels are normally 0 to 1, so r == 255 is met only if a caller passes
-            // values on a 0 to 255 scale.
-            if (newColour.r == 255 && newColour.g < 20 && newColour.b < 20) {
+            // Color channels run 0 to 1: full red with green and blue under 20 of 255.
+            if (newColour.r == 1 && newColour.g < 20 / 255f && newColour.b < 20 / 255f) {
                 AchievementTriggerManager.Instance.CurrentColour = "Red";
             }
 

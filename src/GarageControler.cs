@@ -99,13 +99,15 @@ public class GarageControler : MonoBehaviour {
         yield return new WaitForEndOfFrame();
         if (GarageIcons.Count > 0) {
             CarData Data = ControlScript.Instance.carData;
+            int skipped = 0;
             for (int i = 0; i < GarageIcons.Count; i++) {
-                // Matches icons to cars by index; a skipped locked TubeBuggy is made up for by
-                // stepping to i + 1, which assumes at most one skip and only at that point.
-                Car tempcar = Data.GetCarFromIterator(i);
+                // Matches icons to cars by index; a skipped locked TubeBuggy moves this icon and
+                // every later one on to the next car.
+                Car tempcar = Data.GetCarFromIterator(i + skipped);
                 CarInfo tempInfo = SaveGameHandler.instance.GetCar(tempcar.GetVehicleType);
                 if (ControlScript.Instance.amazonVersion && tempcar.GetVehicleType == Vehicles.TubeBuggy && !tempInfo.unlocked) {
-                    tempcar = Data.GetCarFromIterator(i + 1);
+                    skipped++;
+                    tempcar = Data.GetCarFromIterator(i + skipped);
                     tempInfo = SaveGameHandler.instance.GetCar(tempcar.GetVehicleType);
                 }
 

@@ -149,6 +149,7 @@ public class GarageIconScript : MonoBehaviour {
         }
         owned = PattenrOwned;
         if (owned) {
+            Price.text = string.Empty;
             ButtonBackground.color = buttonColours[1];
             OwnedLabel.text = "Select";
         }

@@ -22,6 +22,11 @@ public class MGAd : MonoBehaviour
 		Singleton<MoreGamers>.Instance.banner ();
 	}
 
+	void OnDestroy ()
+	{
+		MoreGamers.OnBannerReceived -= ReceivedAd;
+	}
+
 	public void ReceivedAd(object sender, EventBannerArgs args)
 	{
 		adTex = args.Image;

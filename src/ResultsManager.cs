@@ -246,8 +246,8 @@ public class ResultsManager : MonoBehaviour {
             {
                 firstScore = PlayersFinal[i].GetScore();
 
-                // First place reward
-                if (PlayersFinal[0].ID == PhotonNetwork.player.ID)
+                // First place reward, also for a player tied with the one listed first
+                if (curPlayerScore == firstScore)
                 {
                     // Adds one to this mode's saved win counter.
                     if (GameMode == ModeType.CoinMode)

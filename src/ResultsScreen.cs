@@ -356,8 +356,9 @@ public class ResultsScreen : MonoBehaviour
             temp1 = 0;
             temp2 = 1;
             // With a single locked car, one unlocked car other than the equipped one pads the list
-            // to two so Option2 has something to show. This needs UnlockedList to hold at least
-            // one car.
+            // to two so Option2 has something to show; with no such car, the equipped one does.
+            if (UnlockedList.size == 0)
+                UnlockedList.Add(data.GetCarFromID(CurrentID));
             Carlist.Add(UnlockedList[UnityEngine.Random.Range(0, UnlockedList.size)]);
         }
         else if(listsize==0)

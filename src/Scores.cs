@@ -109,16 +109,16 @@ public class Scores
 			scoreKey = "CoinBest";
 			break;
 		case ModeType.EnduranceRaceMode:
-			scoreKey = "enduranceScore";
+			scoreKey = "EnduranceBest";
 			break;
 		case ModeType.FlagMode:
-			scoreKey = "flagBest";
+			scoreKey = "FlagBest";
 			break;
 		case ModeType.FreeRoam:
 			scoreKey = "HighScore";
 			break;
 		case ModeType.InfectionMode:
-			scoreKey = "infectionZombieWins";
+			scoreKey = "InfectionZombieWins";
 			break;
 		}
 		return scoreKey;

@@ -320,6 +320,23 @@ public class MatchJobsTests : TestWorld
 			Assert.Equal(key == winKey ? 1 : 0, Saved(key));
 	}
 
+	/// A tie for first is first place also for the player listed second (ties keep join order):
+	/// here this player joined Alpha's room after its host.
+	[Fact]
+	public void ATieForFirstPaysFirstPlace()
+	{
+		Boot();
+		Do("host Alpha CoinMode", "call MainUIControler.GoToLobby", "call LobbyControler.OpenCoin", "call LobbyControler.OpenCoin",
+			"call ServerButton(Clone) ServerButtonScript.Clicked", "wait 1", "prop \"Alpha host\" score 3");
+		PhotonNetwork.player.SetScore(3);
+		Engine.Step();
+		int credits = Credits;
+
+		ResultsManager.Instance.NewResultsScreen(RandomMatchmaker.Instance.coinMode);
+		Assert.Equal(credits + 15, Credits);
+		Assert.Equal(1, Saved("CoinWins"));
+	}
+
 	/// Infection pays by role: a winning survivor 15; zombies 5, the host zombie 5 more, 3 a tag;
 	/// survivors get nothing when the zombies win; the winning side's win is saved.
 	[Theory]
