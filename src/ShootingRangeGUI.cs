@@ -50,9 +50,8 @@ public class ShootingRangeGUI : MonoBehaviour
 	
     public void TimerUpdate(float timeRemaining)
     {
-        // The third field is milliseconds times 0.1, shown with no decimals, so it runs 0 to 100
-        // rather than hundredths; 1.25 s shows "00 :01 :25".
-        timerText.text = TimeSpan.FromSeconds( timeRemaining ).Minutes.ToString( "D2" ) + "\t\t:" + TimeSpan.FromSeconds( timeRemaining ).Seconds.ToString( "D2" ) + "\t\t:" + ( ( TimeSpan.FromSeconds( timeRemaining ).Milliseconds ) * 0.1f ).ToString( "F0" );
+        // The third field is hundredths, two digits: 1.25 s shows "00 :01 :25", 1.05 s "00 :01 :05".
+        timerText.text = TimeSpan.FromSeconds( timeRemaining ).Minutes.ToString( "D2" ) + "\t\t:" + TimeSpan.FromSeconds( timeRemaining ).Seconds.ToString( "D2" ) + "\t\t:" + ( ( TimeSpan.FromSeconds( timeRemaining ).Milliseconds ) / 10 ).ToString( "D2" );
     }
 
     public void UpdateScore( int score )
