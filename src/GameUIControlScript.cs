@@ -103,7 +103,7 @@ public class GameUIControlScript : MonoBehaviour {
         CurrentCar = theCar;
         // The metric setting picks 3.599, otherwise 2.237; it is read only here, so a change of
         // units applies from the next GiveCar.
-        speedUnit = ControlScript.metricUnits ? (float)3.599 : (float)2.237;
+        speedUnit = ControlScript.metricUnits ? 3.599f : 2.237f;
         // Tanks always get the fire button, whatever Activate passed.
         if (CurrentCar.getthisVehicle == Vehicles.Tank)
             UseShoot = true;
