@@ -260,7 +260,7 @@ public class CarDamage : MonoBehaviour
     private void RestoreColliders(){
         if(DeformColliders.Count>0){
             // Saved before any collider mesh is replaced and written back after the loop.
-            Vector3 bumfuzzle = rigidbody.centerOfMass;
+            Vector3 centerOfMass = rigidbody.centerOfMass;
             for(var i = 0; i<DeformColliders.Count; i++){
                 Mesh newMesh = new Mesh();
                 newMesh.vertices = m_colliderData[i].permaVerts;
@@ -269,7 +269,7 @@ public class CarDamage : MonoBehaviour
                 newMesh.RecalculateBounds();
                 DeformColliders[i].sharedMesh = newMesh;
             }
-            rigidbody.centerOfMass = bumfuzzle; //not sure why this is needed, but it fixes a bug with the center of mass being modified
+            rigidbody.centerOfMass = centerOfMass; //not sure why this is needed, but it fixes a bug with the center of mass being modified
         }
     }
     /// <summary>
@@ -292,7 +292,7 @@ public class CarDamage : MonoBehaviour
             }
             if (DeformColliders.Count > 0)
             {
-                Vector3 bumfuzzle = rigidbody.centerOfMass;
+                Vector3 centerOfMass = rigidbody.centerOfMass;
                 //Create a new mesh - otherwise you just bend the cars physical footprint, which would be bad.
                 for(var i = 0; i<DeformColliders.Count; i++){
                     Mesh meshCopy = new Mesh();
@@ -305,7 +305,7 @@ public class CarDamage : MonoBehaviour
                     DeformColliders[i].sharedMesh = meshCopy; //last but not least, attach to our deformation collider
                 }
 
-                rigidbody.centerOfMass = bumfuzzle;
+                rigidbody.centerOfMass = centerOfMass;
             }
 
             for (int i = 0; i < DeformNodes.Count; i++)
