@@ -237,10 +237,10 @@ public class CarData : MonoBehaviour
     /// </summary>
     public PatternData GetPatternbyName(string patternName)
     {
-        foreach (PatternData colour in _patterns)
+        foreach (PatternData pattern in _patterns)
         {
-            if (colour.name.ToLower() == patternName.ToLower())
-                return colour;
+            if (pattern.name.ToLower() == patternName.ToLower())
+                return pattern;
         }
         return new PatternData();
     }
