@@ -78,18 +78,18 @@ public class BowlingPinManager : MonoBehaviour
     /// </summary>
     public void CheckPoints()
     {
-        int reset = 0;
+        int pinsDown = 0;
         foreach(BowlingPin bP in _bowlingPins)
         {
             if (bP.GetUpright == false)
             {
-                reset++;
+                pinsDown++;
             }
        }
-        if(reset > 0)
+        if(pinsDown > 0)
         {
             _knockedOver = true;
-            SoloBowlingMode.IncrementScore(reset);
+            SoloBowlingMode.IncrementScore(pinsDown);
         }
     }
     void ResetPins ()
