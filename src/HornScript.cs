@@ -9,7 +9,7 @@ using UnityEngine;
 public class HornScript : Photon.MonoBehaviour
 {
 
-    private VehicleParent temp;
+    private VehicleParent carScript;
     public AudioSource HornSound;
     public GameObject Headlights;
 	// Use this for initialization
@@ -17,8 +17,8 @@ public class HornScript : Photon.MonoBehaviour
     {
         // If the same object has no VehicleParent, the horn removes only itself and leaves the
         // GameObject in place.
-        temp = this.GetComponent<VehicleParent>();
-        if (temp == null)
+        carScript = this.GetComponent<VehicleParent>();
+        if (carScript == null)
         {
             Object.Destroy(this);
         }
@@ -33,7 +33,7 @@ public class HornScript : Photon.MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        if (temp == null || !temp.enabled)
+        if (carScript == null || !carScript.enabled)
         {
             return;
         }
