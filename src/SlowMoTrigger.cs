@@ -23,7 +23,7 @@ public class SlowMoTrigger : MonoBehaviour
 
     void Start()
     {
-        stuntTimer = 2f;
+        stuntTimer = stuntTimerMax;
     }
 
 	void Update ()
@@ -41,7 +41,7 @@ public class SlowMoTrigger : MonoBehaviour
             else
             {
                 stuntActive = false;
-                stuntTimer = 2f;
+                stuntTimer = stuntTimerMax;
                 Time.timeScale = 1f;
                 camScript = mainCam.GetComponent<CameraScript>();
                 camScript.enabled = true;
