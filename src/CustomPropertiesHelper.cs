@@ -43,7 +43,7 @@ public class CustomPropertiesHelper : MonoBehaviour {
 		get{return _playerLevel;}
 		set{
 			this._playerLevel = value;
-			playerProperties["playerLevel"] = (int)value;
+			playerProperties["playerLevel"] = value;
 			SaveToHashtable();
 		}
 	}
@@ -52,7 +52,7 @@ public class CustomPropertiesHelper : MonoBehaviour {
 		get{return _pattern;}
 		set{
 			this._pattern = value;
-			playerProperties["pattern"] = (string)value;
+			playerProperties["pattern"] = value;
 			SaveToHashtable();
 		}
 	}
@@ -61,7 +61,7 @@ public class CustomPropertiesHelper : MonoBehaviour {
 		get{return _colour;}
 		set{
 			this._colour = value;
-			playerProperties["colour"] = (Vector3)value;
+			playerProperties["colour"] = value;
 			SaveToHashtable();
 		}
 	}
@@ -70,7 +70,7 @@ public class CustomPropertiesHelper : MonoBehaviour {
 		get{return _paintType;}
 		set{
 			this._paintType = value;
-			playerProperties["paintType"] = (PaintType)value;
+			playerProperties["paintType"] = value;
 			SaveToHashtable();
 		}
 	}
@@ -79,7 +79,7 @@ public class CustomPropertiesHelper : MonoBehaviour {
 		get{return _currentCar;}
 		set{
 			this._currentCar = value;
-			playerProperties["currentCar"] = (int)value;
+			playerProperties["currentCar"] = value;
 			SaveToHashtable();
 		}
 	}
@@ -88,7 +88,7 @@ public class CustomPropertiesHelper : MonoBehaviour {
 		get{return _state;}
 		set{
 			this._state = value;
-			playerProperties["state"] = (PlayerState)value;
+			playerProperties["state"] = value;
 			Debug.Log("[CustomProperties] Changing player state to: " + this._state.ToString());
 			SaveToHashtable();
 		}
@@ -98,7 +98,7 @@ public class CustomPropertiesHelper : MonoBehaviour {
 		get{return nextZombieID;}
 		set{
 			this.nextZombieID = value;
-			playerProperties["zombieID"] = (int)value;
+			playerProperties["zombieID"] = value;
 			Debug.Log("[CustomProperties] Changing ZombieID to: " + nextZombieID);
 			SaveToHashtable();
 		}
