@@ -121,11 +121,11 @@ public class CustomPropertiesHelper : MonoBehaviour {
 	/// </summary>
 	public void GenerateHashtable(){
 		playerProperties.Clear();
-		playerProperties.Add("state", (byte)4);
+		playerProperties.Add("state", (byte)PlayerState.None);
 		playerProperties.Add("pattern", "White");
 		playerProperties.Add("playerLevel", 0);
 		playerProperties.Add("colour", Vector3.zero);
-		playerProperties.Add("paintType", (byte)0);
+		playerProperties.Add("paintType", (byte)PaintType.basic);
 		playerProperties.Add("currentCar", 0);
 		playerProperties.Add("zombieID", 0);
 
@@ -145,7 +145,7 @@ public class CustomPropertiesHelper : MonoBehaviour {
 
 	public void ResetTempValues(){
 		// Only the local table changes here. Nothing is sent until the next SaveToHashtable.
-		playerProperties["state"] = (byte)4;
+		playerProperties["state"] = (byte)PlayerState.None;
 	}
 
 	/// <summary>
