@@ -402,45 +402,45 @@ public class InfectionMode : BaseMode
 
     /// <summary>
     /// Returns the local player's side first: a survivor sees survivors and then zombies, and a
-    /// zombie sees zombies (HostZombie first) and then survivors. The flag named IAmAZombie is set
+    /// zombie sees zombies (HostZombie first) and then survivors. The flag localIsSurvivor is set
     /// when the local player is a survivor, so zombies come first when it is clear. LocalPosition is
     /// set to the size of the other side.
     /// </summary>
     protected override PhotonPlayer[] SortPlayers()
     {
-        var part1 = new List<PhotonPlayer>();
-        var part2 = new List<PhotonPlayer>();
-        bool IAmAZombie = false;
+        var zombies = new List<PhotonPlayer>();
+        var survivors = new List<PhotonPlayer>();
+        bool localIsSurvivor = false;
         foreach (PhotonPlayer player in PhotonNetwork.playerList)
         {
             if ((int) player.customProperties["state"] == (int) PlayerState.Survivor)
             {
                 if (player.isLocal)
                 {
-                    IAmAZombie = true;
+                    localIsSurvivor = true;
                     // The local player is placed at the top of its own group.
-                    part2.Insert(0, player);
+                    survivors.Insert(0, player);
                 }
                 else
                 {
-                    part2.Add(player);
+                    survivors.Add(player);
                 }
             }
             else if ((int) player.customProperties["state"] == (int) PlayerState.HostZombie)
-                part1.Insert(0,player);
+                zombies.Insert(0,player);
             else
-                part1.Add(player);
+                zombies.Add(player);
         }
-        if (!IAmAZombie)
+        if (!localIsSurvivor)
         {
-            part1.AddRange(part2);
-            LocalPosition = part2.Count;
-            return part1.ToArray();
+            zombies.AddRange(survivors);
+            LocalPosition = survivors.Count;
+            return zombies.ToArray();
         }
 
-        part2.AddRange(part1);
-        LocalPosition = part1.Count;
-        return part2.ToArray();
+        survivors.AddRange(zombies);
+        LocalPosition = zombies.Count;
+        return survivors.ToArray();
     }
 
     public override void OpenScore(UILabel ScoreMenuPosLable, UILabel ScoreMenuPLayersLable, UILabel ScoreMenuSocreLable)
