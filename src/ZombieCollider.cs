@@ -64,10 +64,10 @@ public class ZombieCollider : MonoBehaviour
 			return;
 		}
 
-		hitData[("playerHit")] = hitView.viewID;
-		hitData[("playerHitBy")] = photonView.viewID;
-		hitData[("zombiePosition")] = transform.parent.transform.position;
-		hitData[("survivorPosition")] = otherCollider.transform.parent.transform.position;
+		hitData["playerHit"] = hitView.viewID;
+		hitData["playerHitBy"] = photonView.viewID;
+		hitData["zombiePosition"] = transform.parent.transform.position;
+		hitData["survivorPosition"] = otherCollider.transform.parent.transform.position;
 		// If the script still cannot be found, one is added to the parent vehicle at hit time.
 		if (!infectionScript)
 		{
