@@ -107,7 +107,7 @@ public class ResultsManager : MonoBehaviour {
                 for (int i = 0; i < PhotonNetwork.playerList.Length; i++)
                 {
                     // Counts every player, the local one included, whose state property is not 2.
-                    if ((int)PhotonNetwork.playerList[i].customProperties["state"] != 2)
+                    if ((int)PhotonNetwork.playerList[i].customProperties["state"] != (int)PlayerState.Survivor)
                         survivorCount++;
                 }
 
@@ -339,7 +339,7 @@ public class ResultsManager : MonoBehaviour {
                 else if (curPlayerScore < thirdScore)  // BEYOND
                 {
                     // Bonus for participation ?
-                    firstPlaceAward = 1;
+                    firstPlaceAward = bonusPlaceReward;
 
                     // Once third place is known and the local score is lower, the player gets 1
                     // credit with both flags false.
