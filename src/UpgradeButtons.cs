@@ -42,10 +42,10 @@ public class UpgradeButtons : MonoBehaviour {
 
     void setButtons()
     {
-        foreach (UIButton i in upgradeLevel)
+        foreach (UIButton button in upgradeLevel)
         {
-            i.enabled = false;
-            i.state = UIButtonColor.State.Disabled;
+            button.enabled = false;
+            button.state = UIButtonColor.State.Disabled;
         }
         // Five levels; at 5 or more nothing is enabled and "MAXED" shows. A level of 0 would make
         // the index -1 and throw.
@@ -67,11 +67,11 @@ public class UpgradeButtons : MonoBehaviour {
     {
         // The returned level is compared with the current one; no change means the purchase
         // failed.
-        int free = PurchaseManager.Instance.PurchaseUpgrade(Type);
+        int newLevel = PurchaseManager.Instance.PurchaseUpgrade(Type);
 
-        if (free == currentlevel)
+        if (newLevel == currentlevel)
         {
-            currentlevel = free;
+            currentlevel = newLevel;
             Price.text = "not enough credits";
             Price.color = Color.red;
             // The failure message stays 2 seconds before the normal price returns.
@@ -79,7 +79,7 @@ public class UpgradeButtons : MonoBehaviour {
         }
         else
         {
-            currentlevel = free;
+            currentlevel = newLevel;
             setButtons();
         }
     }
