@@ -194,9 +194,9 @@ public class Notification : MonoBehaviour {
 
         // Each call makes a new icon copy; Clear destroys it, so this method relies on an earlier
         // Close or Clear to avoid leaving the old one in place.
-        UIVehicleicon go = Instantiate(IcontoPass) as UIVehicleicon;
-        Display3d = go.gameObject;
-        go.SetLayer(this.gameObject.layer);
+        UIVehicleicon icon = Instantiate(IcontoPass) as UIVehicleicon;
+        Display3d = icon.gameObject;
+        icon.SetLayer(this.gameObject.layer);
         Display3d.transform.parent = Prfablocation;
         Display3d.transform.localPosition = new Vector3();
         Display3d.transform.localScale = new Vector3(1, 1, 1);
@@ -229,7 +229,7 @@ public class Notification : MonoBehaviour {
 
         Title.text = "Buy Decal";
         // The name comes from whichever car is current, not from the pattern itself.
-        Subtitle.text = "Unlock " + CustomPatternUI.SplitAtCaptial(Data.name) + " for the " + ControlScript.Instance.carData.GetCurrentCar().GetUIName; ;
+        Subtitle.text = "Unlock " + CustomPatternUI.SplitAtCaptial(Data.name) + " for the " + ControlScript.Instance.carData.GetCurrentCar().GetUIName;
         MainBody.text = string.Empty;
         SubBody.alignment = NGUIText.Alignment.Left;
         SubBody.text = Data.price + "\n Credits";
