@@ -52,9 +52,9 @@ public class FirstTimeMenu : MonoBehaviour
     /// </summary>
     void SaveName()
     {
-        string text = BannedWords.checkSwearing(PlayerName.value);
-        PhotonNetwork.playerName = text;
-        SaveGameHandler.instance.SetPlayerName(text);
+        string filteredName = BannedWords.checkSwearing(PlayerName.value);
+        PhotonNetwork.playerName = filteredName;
+        SaveGameHandler.instance.SetPlayerName(filteredName);
         PlayerLevel.Instance.RefreshMenu();
     }
 

@@ -172,8 +172,8 @@ public class OptionsMenu : MonoBehaviour {
     public void ParticlesToggle()
     {
         // The analytics labels describe the old state: turning particles off reports "Enabled".
-        bool b = System.Convert.ToBoolean(PlayerPrefs.GetInt("Particles", 1));
-        if (b)
+        bool particlesOn = System.Convert.ToBoolean(PlayerPrefs.GetInt("Particles", 1));
+        if (particlesOn)
         {
             PlayerPrefs.SetInt("Particles", 0);
             MainUIControler.Instance.SendAnaliticsHit("Options", "Particles", "Enabled");
@@ -183,7 +183,7 @@ public class OptionsMenu : MonoBehaviour {
             PlayerPrefs.SetInt("Particles", 1);
             MainUIControler.Instance.SendAnaliticsHit("Options", "Particles", "Disabled");
         }
-        UpdateParticlesButton(!b);
+        UpdateParticlesButton(!particlesOn);
         PlayerPrefs.Save();
     }
 
