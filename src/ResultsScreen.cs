@@ -336,25 +336,25 @@ public class ResultsScreen : MonoBehaviour
 
         // Set Up the right hand sid eof the screen
 
-        int listsize = Carlist.size,temp1=0,temp2=1;
+        int listsize = Carlist.size,option1Index=0,option2Index=1;
 
         if (listsize > 1)
         {
-            // Range(int,int) excludes the upper bound, so temp1 is drawn from 1 to listsize-1 and
-            // temp2 from 0 to listsize-1. On a clash temp2 falls back to 0, which temp1 can never
-            // be, so the two options always differ. With 5 locked cars, temp1 could be 3 and temp2
-            // 3, giving slots 3 and 0.
-            temp1 = UnityEngine.Random.Range(1, listsize);
-            temp2 = UnityEngine.Random.Range(0, listsize);
-            if (temp1 == temp2)
+            // Range(int,int) excludes the upper bound, so option1Index is drawn from 1 to listsize-1
+            // and option2Index from 0 to listsize-1. On a clash option2Index falls back to 0, which
+            // option1Index can never be, so the two options always differ. With 5 locked cars,
+            // option1Index could be 3 and option2Index 3, giving slots 3 and 0.
+            option1Index = UnityEngine.Random.Range(1, listsize);
+            option2Index = UnityEngine.Random.Range(0, listsize);
+            if (option1Index == option2Index)
             {
-                temp2 = 0;
+                option2Index = 0;
             }
         }
         else if (listsize == 1)
         {
-            temp1 = 0;
-            temp2 = 1;
+            option1Index = 0;
+            option2Index = 1;
             // With a single locked car, one unlocked car other than the equipped one pads the list
             // to two so Option2 has something to show; with no such car, the equipped one does.
             if (UnlockedList.size == 0)
@@ -364,25 +364,25 @@ public class ResultsScreen : MonoBehaviour
         else if(listsize==0)
         {
             // With every purchasable car already unlocked, both options come from the unlocked
-            // list instead. The pair is picked as above, appended at slots 0 and 1, and temp1 and
-            // temp2 are reset to point at them.
+            // list instead. The pair is picked as above, appended at slots 0 and 1, and option1Index
+            // and option2Index are reset to point at them.
             listsize = UnlockedList.size;
-            temp1 = UnityEngine.Random.Range(1, listsize);
-            temp2 = UnityEngine.Random.Range(0, listsize);
-            if(temp1 == temp2)
+            option1Index = UnityEngine.Random.Range(1, listsize);
+            option2Index = UnityEngine.Random.Range(0, listsize);
+            if(option1Index == option2Index)
             {
-                temp2 = 0;
+                option2Index = 0;
             }
 
-            Carlist.Add(UnlockedList[temp1]);
-            Carlist.Add(UnlockedList[temp2]);
+            Carlist.Add(UnlockedList[option1Index]);
+            Carlist.Add(UnlockedList[option2Index]);
 
-            temp1 = 0;
-            temp2 = 1;
+            option1Index = 0;
+            option2Index = 1;
         }
 
-        MultiPlayer.Option1.SetUp(SaveGameHandler.instance.GetCar(Carlist[temp1].GetSaveName), Carlist[temp1], MainUIControler.Instance.getIcon(Carlist[temp1].GetVehicleType), false);
-        MultiPlayer.Option2.SetUp(SaveGameHandler.instance.GetCar(Carlist[temp2].GetSaveName), Carlist[temp2], MainUIControler.Instance.getIcon(Carlist[temp2].GetVehicleType), false);
+        MultiPlayer.Option1.SetUp(SaveGameHandler.instance.GetCar(Carlist[option1Index].GetSaveName), Carlist[option1Index], MainUIControler.Instance.getIcon(Carlist[option1Index].GetVehicleType), false);
+        MultiPlayer.Option2.SetUp(SaveGameHandler.instance.GetCar(Carlist[option2Index].GetSaveName), Carlist[option2Index], MainUIControler.Instance.getIcon(Carlist[option2Index].GetVehicleType), false);
     }
 
     public void UpdateTimer(float resultsTimer)
